@@ -281,6 +281,10 @@ public class EntityManager : GameClass {
 		return null;
 	}
 
+	public GameEntity FindEntityByID(EntityID entityID) {
+		return FindEntityByID((int)entityID);
+	}
+
 
 	public void OpenSelectHeroForQuest(int heroNo) {
 

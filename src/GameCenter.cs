@@ -6,8 +6,9 @@ using UnityEngine;
 public class GameCenter : GameClass {
 
 	/// <summary>
-	/// This body is empty, so nothing is sent.
+	/// Hands the score on to the engine's leaderboard.
 	/// </summary>
 	public void ReportScore(long score) {
+		Social.ReportScore(score, "leaderboard", success => {});
 	}
 }

@@ -58,6 +58,73 @@ public enum EntityID
     /// </summary>
     Door7,
     Gold2Shop,
+    Gnoth = OrcGladiator,
+    Odalf = Quests1,
+}
+
+public enum TutorialID
+{
+    None,
+    Start,
+    Speak,
+    Unlock,
+    Tapping,
+    XpPerTap,
+    XPPerTapPost,
+    XpPerSecPost,
+    Levels,
+    LevelsPost,
+    Quests,
+    QuestsPost,
+    Train,
+    QuestSuccessPost,
+    Unlock2,
+    QuestSuccessPost2,
+    QuestSuccessPost3,
+    Unlock3,
+    Shop,
+    GoldMine,
+    EnergyMine,
+    Gold,
+    Potions,
+    Drums,
+    Door,
+    DoorPost,
+    Energy
+}
+
+public enum BonusType
+{
+    None,
+    Xp,
+    XPPerTap,
+    XPPerSec,
+    Gold,
+    GoldPerTap,
+    GoldPerTapFrequency,
+    GoldPerQuest,
+    EnergyFromTap,
+    GoldMinePercentage,
+    GoldMineLength,
+    EnergyMine,
+    EnergyMineLength,
+    MinesPercentage,
+    MinesLength,
+    SuccessChanceQuest,
+    Damage,
+    Score
+}
+
+public enum MTXBundles
+{
+    None,
+    XPDoubler,
+    GoldDoubler,
+    SmallEnergy,
+    MidEnergy,
+    LargeEnergy,
+    HugeEnergy,
+    Gold
 }
 
 public enum HeroClass

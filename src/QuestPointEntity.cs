@@ -206,7 +206,7 @@ public class QuestPointEntity : GameEntity {
 		StartCoroutine(QuestCountDownIEnumerator());
 	}
 
-	public float CalculateSuccessChance(HeroEntity heroEntityToAdd)
+	public float CalculateSuccessChance(HeroEntity heroEntityToAdd = null)
 	{
 		float percentage = 0f;
 		percentage += GetPercentageChanceFromLevels (GetHeroesSkillLevel (GetActiveQuest ().questClass1, heroEntityToAdd), GetActiveQuest().goal1);
@@ -245,7 +245,7 @@ public class QuestPointEntity : GameEntity {
 		return heroSkillLevel / questSkillLevel * 30f;
 	}
 
-	public int GetHeroesSkillLevel(HeroClass heroClass, HeroEntity heroEntityToAdd)
+	public int GetHeroesSkillLevel(HeroClass heroClass, HeroEntity heroEntityToAdd = null)
 	{
 		int skill = 0;
 		bool isHeroEntityFound = false;

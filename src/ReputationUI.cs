@@ -73,13 +73,13 @@ public class ReputationUI : GameClass {
 					// Can unlock a bonus so display the confirm panel
 					confirmPanel.gameObject.SetActive(true);
 					confirmDesc.text = "For reaching " + activeBonus.reputationTarget.ToString("N0") + " Reputation you've earned the following bonus.";
-					confirmBonusDesc.text = GetLevelManager().GetBonusText(activeBonus.reputationBonus, activeBonus.reputationAmount);
+					confirmBonusDesc.text = GetLevelManager().GetBonusText(activeBonus.reputationBonus, GetGameManager().GetReputationAmount(activeBonus));
 				} else {
 					// Setup stuff
 					mainPanel.gameObject.SetActive(true);
 					reputationAmount.text = GetGameManager().GetReputation().ToString("N0");
 					currentBonusAmount.text = GetGameManager().GetReputation().ToString("N0") + "/" + activeBonus.reputationTarget.ToString("N0");
-					currentBonusDesc.text = GetLevelManager().GetBonusText(activeBonus.reputationBonus, activeBonus.reputationAmount);
+					currentBonusDesc.text = GetLevelManager().GetBonusText(activeBonus.reputationBonus, GetGameManager().GetReputationAmount(activeBonus));
 					progressBarReputation.sizeDelta = new Vector2(activeBonus.GetReputationPercentage(maxBarAmount),barHeight);
 				}
 			}

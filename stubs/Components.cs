@@ -1,0 +1,151 @@
+// Stand-in for the Unity engine (UnityEngine): the members the game's scripts call, run by the host in example/.
+// This file: audio, animation, rendering, camera, light and navigation components and assets. They are plain:
+// they remember what they were told (clip played, trigger set, volume...), which is what the host and tests read.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class AudioClip : Object { }
+    public sealed class Sprite : Object { }
+    public sealed class RenderTexture : Object { }
+
+    public sealed class Material : Object
+    {
+        public Color color = Color.white;
+        readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+
+        public Material() { }
+        public Material(Material source)
+        {
+            name = source.name;
+            color = source.color;
+            offsets = new Dictionary<string, Vector2>(source.offsets);
+        }
+
+        public void SetTextureOffset(string propertyName, Vector2 offset) => offsets[propertyName] = offset;
+        public Vector2 GetTextureOffset(string propertyName) => offsets.TryGetValue(propertyName, out var v) ? v : default;
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        [SerializeField] Material shared;
+        bool ownMaterial;
+
+        public Material sharedMaterial { get => shared; set { shared = value; ownMaterial = false; } }
+
+        /// <summary>The first read makes this renderer its own copy of the shared material, as Unity does.</summary>
+        public Material material
+        {
+            get
+            {
+                if (!ownMaterial)
+                {
+                    shared = shared is null ? new Material() : new Material(shared) { name = shared.name + " (Instance)" };
+                    ownMaterial = true;
+                }
+                return shared;
+            }
+            set { shared = value; ownMaterial = true; }
+        }
+    }
+
+    public sealed class MeshRenderer : Renderer { }
+    public sealed class TrailRenderer : Renderer { }
+
+    public sealed class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public bool mute, loop;
+
+        public bool isPlaying { get; private set; }
+        public AudioClip lastOneShot { get; private set; }
+        public int oneShotCount { get; private set; }
+
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { lastOneShot = clip; oneShotCount++; }
+    }
+
+    public static class AudioListener
+    {
+        public static float volume = 1f;
+        public static bool pause;
+    }
+
+    public sealed class Animator : Behaviour
+    {
+        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+
+        public string lastTrigger { get; private set; }
+        public int triggerCount { get; private set; }
+        public string lastState { get; private set; }
+
+        public void SetTrigger(string name) { lastTrigger = name; triggerCount++; }
+        public void SetBool(string name, bool value) => bools[name] = value;
+        public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
+        public void SetInteger(string name, int value) => ints[name] = value;
+        public int GetInteger(string name) => ints.TryGetValue(name, out var v) ? v : 0;
+        public void SetFloat(string name, float value) => floats[name] = value;
+        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
+        public void Play(string stateName) => lastState = stateName;
+    }
+
+    public sealed class Animation : Behaviour
+    {
+        public string lastClip { get; private set; }
+        public string queuedClip { get; private set; }
+
+        public bool Play(string animation) { lastClip = animation; queuedClip = null; return true; }
+        public void PlayQueued(string animation) => queuedClip = animation;
+    }
+
+    public sealed class Camera : Behaviour { }
+    public sealed class Light : Behaviour { }
+
+    public struct NavMeshHit
+    {
+        public Vector3 position;
+        public bool hit;
+        public float distance;
+    }
+
+    /// <summary>The whole world is walkable: a sampled point is the point itself.</summary>
+    public static class NavMesh
+    {
+        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
+        {
+            hit = new NavMeshHit { position = sourcePosition, hit = true };
+            return true;
+        }
+    }
+
+    /// <summary>Walks straight toward its destination at speed each frame; the path ends on arrival.</summary>
+    public sealed class NavMeshAgent : Behaviour
+    {
+        public float speed = 3.5f, stoppingDistance;
+        Vector3 target;
+        bool moving;
+
+        public Vector3 destination { get => target; set => SetDestination(value); }
+        public bool hasPath => moving;
+        public float remainingDistance => moving ? Vector3.Distance(transform.position, target) : 0f;
+
+        public bool SetDestination(Vector3 target)
+        {
+            this.target = target;
+            moving = true;
+            return true;
+        }
+
+        void Update()
+        {
+            if (!moving) return;
+            transform.position = Vector3.MoveTowards(transform.position, target, speed * Time.deltaTime);
+            if (Vector3.Distance(transform.position, target) <= stoppingDistance + 1e-4f) moving = false;
+        }
+    }
+}
