@@ -79,7 +79,7 @@ namespace Example
 		{
 			List<TutorialObject> list = new List<TutorialObject>();
 			Tutorial(list, tm, TutorialID.Start,
-				"Welcome to Pelvetia, Boss. The heroes are gone and the town is yours for the taking.",
+				"Welcome, Boss. The heroes are gone and the town is yours for the taking.",
 				"Every villain needs minions. Let's go and find some.");
 			Tutorial(list, tm, TutorialID.Speak, "That's Gnoth, an orc gladiator. Hear what he has to say.", "");
 			Tutorial(list, tm, TutorialID.Unlock, "Gnoth will work for free. Hire him.", "");
@@ -354,7 +354,7 @@ namespace Example
 			tips.zone4 = new[] { "Empower a villain at the level cap to raise the cap." };
 			tips.zone5 = new[] { "Reputation grows with your villains' levels." };
 			tips.zone6 = new[] { "The War Drums trade Score for a stronger start." };
-			tips.zone7 = new[] { "You have seen all of Pelvetia. Now rule it." };
+			tips.zone7 = new[] { "You have seen the whole land. Now rule it." };
 		}
 
 		static void ShopPoint(EntityID id, string name, string desc, ShopManager shop, params System.Action<Transform>[] items)

@@ -22,6 +22,10 @@ public class DoorUnlock : GameClass {
 		GetEntityManager().updateDoor += UpdateDoor;
 	}
 
+	private void Start(){
+		UpdateDoor();
+	}
+
 	private void OnDisable(){
 		GetEntityManager().updateDoor -= UpdateDoor;
 	}

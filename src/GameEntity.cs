@@ -95,6 +95,10 @@ public class GameEntity : GameClass {
 		if(IsEntityUnlockedByBattle()) {
 			return true;
 		}
+		// A door opens only once as many heroes are hired as its panel asks for.
+		if(IsDoorEntity() && GetEntityManager().GetUnlockedHeroCount() < GetDoorEntity().heroNumber) {
+			return false;
+		}
 		if(costsEnergy) {
 			return GetGameManager().GetEnergy() >= (int)GetCost();
 		}

@@ -229,6 +229,7 @@ public class SoundManager: GameClass {
         {
             TurnMusicOn();
         }
+        GetUIManager().UpdatePanels();
     }
 
     public bool IsMusicOn()
@@ -277,6 +278,7 @@ public class SoundManager: GameClass {
         {
             TurnSoundOn();
         }
+        GetUIManager().UpdatePanels();
     }
 
     public bool IsSoundOn()
