@@ -1,51 +1,25 @@
 using System;
-using System.IO;
 using Example;
 using UnityEngine;
 using Xunit;
 
 /// <summary>Invasions: one arrives, the player picks defenders, and the defence is won or lost.</summary>
-public class DefenderTests : IDisposable
+public class DefenderTests : GameTest
 {
-	readonly string prefsPath = Path.Combine(Path.GetTempPath(), "pelvetia-test-" + Guid.NewGuid().ToString("N") + ".prefs");
-
-	public DefenderTests()
-	{
-		PlayerPrefs.path = prefsPath;
-		PlayerPrefs.Reload();
-		PlayerPrefs.DeleteAll();
-		Engine.Reset();
-	}
-
-	public void Dispose()
-	{
-		Engine.Reset();
-		if (File.Exists(prefsPath)) File.Delete(prefsPath);
-	}
-
 	/// <summary>
-	/// A started game past the main tutorial with Gnoth, Odalf and Behezok hired, and invasionsWon
-	/// invasions already won (the next invasion's strength).
+	/// A started game with Gnoth, Odalf and Behezok hired, and invasionsWon invasions already won
+	/// (the next invasion's strength).
 	/// </summary>
-	static Host StartedGame(int invasionsWon)
+	static Host DefenceGame(int invasionsWon)
 	{
-		foreach (TutorialID id in Enum.GetValues(typeof(TutorialID))) PlayerPrefs.SetInt("TutorialComplete" + id, 1);
-		PlayerPrefs.SetInt("RateShown", 1);
-		foreach (EntityID id in new[] { EntityID.OrcGladiator, EntityID.HumanMage, EntityID.ZombieNecromancer })
-			PlayerPrefs.SetInt(Enum.GetName(typeof(EntityID), id), 1);
 		PlayerPrefs.SetInt("InvasionsWon", invasionsWon);
-
-		Host host = Host.Start();
-		host.Command("EntityManager.MainButton");
-		host.Command("wait 3");
-		Assert.True(host.Find<GameManager>().GameStarted());
-		return host;
+		return StartedGame(EntityID.OrcGladiator, EntityID.HumanMage, EntityID.ZombieNecromancer);
 	}
 
 	[Fact]
 	public void InvasionArrivesAndIsWonWithItsRewardsPaid()
 	{
-		Host host = StartedGame(2);
+		Host host = DefenceGame(2);
 		DefenderManager dm = host.Find<DefenderManager>();
 		host.Find<LevelManager>().playerBaseDamage = 1000;
 		dm.invasionDelay = 5;
@@ -90,7 +64,7 @@ public class DefenderTests : IDisposable
 	[Fact]
 	public void InvasionIsLostAndTheAttackersCheer()
 	{
-		Host host = StartedGame(3);
+		Host host = DefenceGame(3);
 		DefenderManager dm = host.Find<DefenderManager>();
 		host.Command("DefenderManager.StartInvasion");
 		double gold = host.Find<LevelManager>().GetGold();
@@ -124,7 +98,7 @@ public class DefenderTests : IDisposable
 		PlayerPrefs.SetInt("QuestHero1No1", (int)EntityID.HumanMage);
 		PlayerPrefs.SetInt("QuestProgress1", 1);
 		PlayerPrefs.SetInt("QuestCountDown1", 99999);
-		Host host = StartedGame(0);
+		Host host = DefenceGame(0);
 		DefenderManager dm = host.Find<DefenderManager>();
 		DefenderUI ui = host.Find<DefenderUI>();
 		host.Command("DefenderManager.StartInvasion");

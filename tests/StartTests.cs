@@ -4,28 +4,9 @@ using Example;
 using UnityEngine;
 using Xunit;
 
-// Tests share static state (PlayerPrefs, Time, GameManager.gameManager): run them one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 /// <summary>The game starts: the loading scene leads to Main, and the title tells a new save from a started one.</summary>
-public class StartTests : IDisposable
+public class StartTests : GameTest
 {
-	readonly string prefsPath = Path.Combine(Path.GetTempPath(), "pelvetia-test-" + Guid.NewGuid().ToString("N") + ".prefs");
-
-	public StartTests()
-	{
-		PlayerPrefs.path = prefsPath;
-		PlayerPrefs.Reload();
-		PlayerPrefs.DeleteAll();
-		Engine.Reset();
-	}
-
-	public void Dispose()
-	{
-		Engine.Reset();
-		if (File.Exists(prefsPath)) File.Delete(prefsPath);
-	}
-
 	[Fact]
 	public void LoadingSceneLeadsToMainAndTitleShowsNewThenContinueGame()
 	{

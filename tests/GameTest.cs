@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using Example;
+using UnityEngine;
+using Xunit;
+
+// Tests share static state (PlayerPrefs, Time, GameManager.gameManager): run them one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of the test classes: each test plays on an empty save of its own.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	readonly string prefsPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
+
+	protected GameTest()
+	{
+		PlayerPrefs.path = prefsPath;
+		PlayerPrefs.Reload();
+		PlayerPrefs.DeleteAll();
+		Engine.Reset();
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		if (File.Exists(prefsPath)) File.Delete(prefsPath);
+	}
+
+	/// <summary>The save key under which an entity's unlock is stored.</summary>
+	protected static string UnlockKey(EntityID id)
+	{
+		return Enum.GetName(typeof(EntityID), id);
+	}
+
+	/// <summary>
+	/// A started game past every tutorial (the rate prompt already shown), with the given heroes
+	/// hired: the title's main button, then the start's fade.
+	/// </summary>
+	protected static Host StartedGame(params EntityID[] hired)
+	{
+		foreach (TutorialID id in Enum.GetValues(typeof(TutorialID))) PlayerPrefs.SetInt("TutorialComplete" + id, 1);
+		PlayerPrefs.SetInt("RateShown", 1);
+		foreach (EntityID id in hired) PlayerPrefs.SetInt(UnlockKey(id), 1);
+
+		Host host = Host.Start();
+		host.Command("EntityManager.MainButton");
+		host.Command("wait 3");
+		Assert.True(host.Find<GameManager>().GameStarted());
+		return host;
+	}
+}
