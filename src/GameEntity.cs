@@ -49,6 +49,7 @@ public class GameEntity : GameClass {
 			PlayAnimationSound();
 
 			if(IsHeroEntity()) {
+				GetGameManager().CalculateReputation();
 				GetTutorialManager().ProgressSpecificTutorial(TutorialID.Unlock);
 				if(GetTutorialManager().IsaWizardTutorial()) {
 					GetTutorialManager().AssignActiveTutorialObject(TutorialID.Unlock2);
@@ -228,7 +229,7 @@ public class GameEntity : GameClass {
 	}
 
 	public double GetPerSecAmount() {
-		if(IsHeroEntity() && IsEntityUnlocked()) {
+		if(IsHeroEntity() && IsEntityUnlocked() && !GetHeroEntity().IsHeroOnQuest()) {
 			return GetHeroEntity().XpPerSec();
 		}
 		return 0;

@@ -63,7 +63,7 @@ public class GameManager : MonoBehaviour {
 		yield return new WaitForSeconds(1f);
 		SaveTime();
 		uiManager.coreUI.UpdateXPPerSec(entityManager.GetTotalSecondValue());
-		if(tutorialManager.MainTutorialCompleted() && saveManager.GetSaveData("RateShown") == 0 && !IsInAnyMode()) {
+		if(gameStarted && tutorialManager.MainTutorialCompleted() && saveManager.GetSaveData("RateShown") == 0 && !IsInAnyMode()) {
 			saveManager.SaveData("RateShown", 1);
 			flurry.LogShowRatingPanel();
 			EnterRateMode();
