@@ -561,6 +561,16 @@ namespace Example
 
 		static void BuildDefence(DefenderManager dm)
 		{
+			// The attackers spawn 30 units out (point 1) and advance to 15 (2) and 5 (3), a column each.
+			Transform[] points = new Transform[9];
+			for (int i = 0; i < 9; i++)
+			{
+				points[i] = Obj("AttackerPoint" + (i / 3 + 1) + "abc"[i % 3], dm.transform).transform;
+				points[i].position = new Vector3(2f * (i % 3) - 2f, 0f, i < 3 ? 30f : i < 6 ? 15f : 5f);
+			}
+			dm.attackerPoint1a = points[0]; dm.attackerPoint1b = points[1]; dm.attackerPoint1c = points[2];
+			dm.attackerPoint2a = points[3]; dm.attackerPoint2b = points[4]; dm.attackerPoint2c = points[5];
+			dm.attackerPoint3a = points[6]; dm.attackerPoint3b = points[7]; dm.attackerPoint3c = points[8];
 			Attacker knight = AttackerPrefab("Knight");
 			Attacker archer = AttackerPrefab("Elf Archer");
 			Attacker axeman = AttackerPrefab("Dwarf Axeman");

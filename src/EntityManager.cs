@@ -154,7 +154,7 @@ public class EntityManager : GameClass {
 		// animated across the level.
 		GetCameraManager().cameraHolder.transform.position = new Vector3(GetActiveEntity().transform.position.x, 0, GetActiveEntity().transform.position.z) + GetActiveEntity().GetCameraOffset();
 		GetCameraManager().transform.eulerAngles = GetActiveEntity().cameraRotation;
-		GetGameManager().ExitQuestSelectMode();
+		GetGameManager().ExitQuickQuestMode();
 		MoveToEntity();
 		ShowWizards();
 		
@@ -243,6 +243,8 @@ public class EntityManager : GameClass {
 
 	public void PrestigeHero() {
 		GetActiveEntity().GetHeroEntity().PrestigeHero();
+		// Back to the level-up panel, which shows the new cap and power.
+		GetGameManager().ExitEmpowerMode();
 	}
 
 	public int GetUnlockedHeroCount() {

@@ -581,6 +581,7 @@ public class HeroEntity : GameEntity
                 AddXP( GetLevelUpTapCost(GetTapLevel()) * -1);
 
                 SetTapLevel(GetTapLevel());
+                GetGameManager().CalculateScore();
 
                 upgradeGrowing = true;
 
@@ -613,6 +614,7 @@ public class HeroEntity : GameEntity
                 AddXP( GetLevelUpPerSecCost(GetPerSecLevel()) * -1);
 
                 SetPerSecLevel(GetPerSecLevel());
+                GetGameManager().CalculateScore();
 
                 upgradeGrowing = true;
 
