@@ -91,6 +91,8 @@ namespace Example
 			if (HasQuit) return "(the game has quit)";
 
 			int errorsBefore = Engine.exceptions.Count;
+			int eventsBefore = Prime31.FlurryAnalytics.loggedEvents.Count;
+			long scoreBefore = Social.lastReportedScore;
 			StringBuilder output = new StringBuilder();
 			string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
 			switch (words[0].ToLowerInvariant())
@@ -126,6 +128,8 @@ namespace Example
 			output.Append(Diff(shown, now));
 			shown = now;
 			output.Append(FloatLines());
+			for (int i = eventsBefore; i < Prime31.FlurryAnalytics.loggedEvents.Count; i++) output.AppendLine("analytics: " + Prime31.FlurryAnalytics.loggedEvents[i]);
+			if (Social.lastReportedScore != scoreBefore) output.AppendLine("leaderboard: " + Social.lastReportedScore);
 			return output.ToString().TrimEnd('\n', '\r');
 		}
 
