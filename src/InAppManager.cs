@@ -75,6 +75,8 @@ public class InAppManager : GameClass
 			GetLevelManager ().AddGold (GetGameManager ().GetGoldPackLarge ());
 			break;
 		}
+		// Any purchase also removes the adverts.
+		GetGameManager ().RemoveAdverts ();
 		GetSoundManager ().PlayPurchaseSound ();
 		GetUIManager ().UpdatePanels ();
 	}

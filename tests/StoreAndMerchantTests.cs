@@ -103,11 +103,13 @@ public class StoreAndMerchantTests : GameTest
 		ShopUI shopUI = host.Find<ShopUI>();
 		GameManager gm = host.Find<GameManager>();
 		int energy = gm.GetEnergy();
+		Assert.False(gm.AdvertsRemoved());
 		Assert.Equal("Buy", shopUI.shopItemCostMoney.text);
 		Assert.True(shopUI.shopButton.interactable);
 		host.Command("ShopManager.PurchaseShopItem");
 
 		Assert.Equal(energy + 100, gm.GetEnergy());
+		Assert.True(gm.AdvertsRemoved());
 		Assert.Contains("PurchaseStarted_" + (int)MTXBundles.SmallEnergy, FlurryAnalytics.loggedEvents);
 		Assert.Contains("PurchaseCompleted_" + (int)MTXBundles.SmallEnergy, FlurryAnalytics.loggedEvents);
 		// The approval is spent: the store is closed again.
