@@ -5,13 +5,6 @@ using Xunit;
 /// <summary>Entities: speaking with them, unlocking them with gold or crystals, and their state after a reload.</summary>
 public class EntityTests : GameTest
 {
-	/// <summary>Brings the camera to the entity at position (a shortcut for walking there).</summary>
-	static string GoTo(Host host, int position)
-	{
-		host.Find<EntityManager>().entityPosition = position;
-		return host.Command("EntityManager.MoveToEntity");
-	}
-
 	static bool Unlocked(Host host, int position)
 	{
 		return host.Find<EntityManager>().activeEntities[position].IsEntityUnlocked();

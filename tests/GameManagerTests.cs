@@ -8,13 +8,6 @@ public class GameManagerTests : GameTest
 {
 	static readonly int gnoth = (int)EntityID.OrcGladiator;
 
-	/// <summary>Brings the camera to the entity at position (a shortcut for walking there).</summary>
-	static string GoTo(Host host, int position)
-	{
-		host.Find<EntityManager>().entityPosition = position;
-		return host.Command("EntityManager.MoveToEntity");
-	}
-
 	[Theory]
 	[InlineData("Options", "OptionsUI.optionsPanel")]
 	[InlineData("Player", "PlayerUI.mainPanel")]

@@ -34,6 +34,13 @@ public abstract class GameTest : IDisposable
 		return Enum.GetName(typeof(EntityID), id);
 	}
 
+	/// <summary>Brings the camera to the entity at position (a shortcut for walking there).</summary>
+	protected static string GoTo(Host host, int position)
+	{
+		host.Find<EntityManager>().entityPosition = position;
+		return host.Command("EntityManager.MoveToEntity");
+	}
+
 	/// <summary>
 	/// A started game past every tutorial (the rate prompt already shown), with the given heroes
 	/// hired: the title's main button, then the start's fade.

@@ -5,13 +5,6 @@ using Xunit;
 /// <summary>Gold, the bonuses reaching a hero's taps, battles against a battle entity, and double mode.</summary>
 public class LevelManagerTests : GameTest
 {
-	/// <summary>Brings the camera to the entity at position (a shortcut for walking there).</summary>
-	static string GoTo(Host host, int position)
-	{
-		host.Find<EntityManager>().entityPosition = position;
-		return host.Command("EntityManager.MoveToEntity");
-	}
-
 	/// <summary>A started game in front of Krull (position 10, behind door 2), already spoken with.</summary>
 	static Host AtKrull()
 	{
