@@ -47,7 +47,6 @@ public class GameManager : MonoBehaviour {
 
 	void Awake() {
 		gameManager = this;
-		Array.Sort(reputationBonuses, (a, b) => a.reputationTarget.CompareTo(b.reputationTarget));
 	}
 
 	void Start() {
@@ -74,6 +73,8 @@ public class GameManager : MonoBehaviour {
 	void OnApplicationPause(bool paused) {
 		if(paused) {
 			SaveTime();
+		} else {
+			CalculateTimeOffline();
 		}
 	}
 
@@ -94,7 +95,7 @@ public class GameManager : MonoBehaviour {
 	/// <summary>
 	/// A new game first plays the Start tutorial, whose completion calls this again. Then the screen
 	/// fades out, door 1 is opened (the sign of a started save), the saved tutorial is restored and
-	/// the camera comes to the first hero, where the tutorial begins.
+	/// the camera comes to the first hero, or to the quest board during the quest tutorial.
 	/// </summary>
 	public void StartGame() {
 		if(!tutorialManager.IsTutorialComplete(TutorialID.Start)) {
@@ -119,7 +120,7 @@ public class GameManager : MonoBehaviour {
 		gameStarted = true;
 		gameStarting = false;
 		tutorialManager.ReassignObject();
-		entityManager.entityPosition = 1;
+		entityManager.entityPosition = tutorialManager.IsaQuestTutorial() ? 2 : 1;
 		entityManager.MoveToEntity();
 		uiManager.coreUI.FadeToClear();
 	}
@@ -136,44 +137,128 @@ public class GameManager : MonoBehaviour {
 			|| defenderMode || battleMode || battleModeCoolDown || orcMode != 0;
 	}
 
-	public bool IsInDoorMode() { return doorMode; }
-	public void EnterDoorMode() { doorMode = true; ModeChanged(); }
-	public void ExitDoorMode() { doorMode = false; ModeChanged(); }
+	public bool IsInDoorMode() {
+		return doorMode;
+	}
 
-	public bool IsInLevelUpMode() { return levelUpMode; }
-	public void EnterLevelUpMode() { levelUpMode = true; tutorialManager.ProgressSpecificTutorial(TutorialID.Levels); ModeChanged(); }
-	public void ExitLevelUpMode() { levelUpMode = false; empowerMode = false; ModeChanged(); }
+	public void EnterDoorMode() {
+		doorMode = true;
+		ModeChanged();
+	}
 
-	public bool IsInEmpowerMode() { return empowerMode; }
-	public void EnterEmpowerMode() { empowerMode = true; ModeChanged(); }
-	public void ExitEmpowerMode() { empowerMode = false; ModeChanged(); }
+	public void ExitDoorMode() {
+		doorMode = false;
+		ModeChanged();
+	}
 
-	public bool IsInPetMode() { return petMode; }
-	public void EnterPetMode() { petMode = true; ModeChanged(); }
-	public void ExitPetMode() { petMode = false; ModeChanged(); }
+	public bool IsInLevelUpMode() {
+		return levelUpMode;
+	}
 
-	public bool IsInPostUnlockMode() { return postUnlockMode; }
-	public void EnterPostUnlockMode() { postUnlockMode = true; ModeChanged(); }
-	public void ExitPostUnlockMode() { postUnlockMode = false; ModeChanged(); }
+	public void EnterLevelUpMode() {
+		levelUpMode = true;
+		tutorialManager.ProgressSpecificTutorial(TutorialID.Levels);
+		ModeChanged();
+	}
 
-	public bool IsInQuestMode() { return questMode; }
-	public void EnterQuestMode() { questMode = true; tutorialManager.ProgressSpecificTutorial(TutorialID.Quests); ModeChanged(); }
-	public void ExitQuestMode() { questMode = false; questSelectMode = false; ModeChanged(); }
+	public void ExitLevelUpMode() {
+		levelUpMode = false;
+		empowerMode = false;
+		ModeChanged();
+	}
 
-	public bool IsInQuestSelectMode() { return questSelectMode; }
-	public void EnterQuestSelectMode() { questSelectMode = true; ModeChanged(); }
-	public void ExitQuestSelectMode() { questSelectMode = false; ModeChanged(); }
+	public bool IsInEmpowerMode() {
+		return empowerMode;
+	}
 
-	public bool IsInResourceMode() { return resourceMode; }
+	public void EnterEmpowerMode() {
+		empowerMode = true;
+		ModeChanged();
+	}
+
+	public void ExitEmpowerMode() {
+		empowerMode = false;
+		ModeChanged();
+	}
+
+	public bool IsInPetMode() {
+		return petMode;
+	}
+
+	public void EnterPetMode() {
+		petMode = true;
+		ModeChanged();
+	}
+
+	public void ExitPetMode() {
+		petMode = false;
+		ModeChanged();
+	}
+
+	public bool IsInPostUnlockMode() {
+		return postUnlockMode;
+	}
+
+	public void EnterPostUnlockMode() {
+		postUnlockMode = true;
+		ModeChanged();
+	}
+
+	public void ExitPostUnlockMode() {
+		postUnlockMode = false;
+		ModeChanged();
+	}
+
+	public bool IsInQuestMode() {
+		return questMode;
+	}
+
+	public void EnterQuestMode() {
+		questMode = true;
+		tutorialManager.ProgressSpecificTutorial(TutorialID.Quests);
+		ModeChanged();
+	}
+
+	public void ExitQuestMode() {
+		questMode = false;
+		questSelectMode = false;
+		ModeChanged();
+	}
+
+	public bool IsInQuestSelectMode() {
+		return questSelectMode;
+	}
+
+	public void EnterQuestSelectMode() {
+		questSelectMode = true;
+		ModeChanged();
+	}
+
+	public void ExitQuestSelectMode() {
+		questSelectMode = false;
+		ModeChanged();
+	}
+
+	public bool IsInResourceMode() {
+		return resourceMode;
+	}
+
 	public void EnterResourceMode() {
 		resourceMode = true;
 		tutorialManager.ProgressSpecificTutorial(TutorialID.GoldMine);
 		tutorialManager.ProgressSpecificTutorial(TutorialID.EnergyMine);
 		ModeChanged();
 	}
-	public void ExitResourceMode() { resourceMode = false; ModeChanged(); }
 
-	public bool IsInShopMode() { return shopMode; }
+	public void ExitResourceMode() {
+		resourceMode = false;
+		ModeChanged();
+	}
+
+	public bool IsInShopMode() {
+		return shopMode;
+	}
+
 	public void EnterShopMode() {
 		shopMode = true;
 		tutorialManager.ProgressSpecificTutorial(TutorialID.Shop);
@@ -181,27 +266,73 @@ public class GameManager : MonoBehaviour {
 		tutorialManager.ProgressSpecificTutorial(TutorialID.Potions);
 		ModeChanged();
 	}
-	public void ExitShopMode() { shopMode = false; ModeChanged(); }
+
+	public void ExitShopMode() {
+		shopMode = false;
+		ModeChanged();
+	}
+
+	public bool IsInPrestigeMode() {
+		return prestigeMode;
+	}
 
 	/// <summary>
 	/// Entered from the prestige point as shop mode is from a shop point; the camera takes the
 	/// prestige point's offset.
 	/// </summary>
-	public bool IsInPrestigeMode() { return prestigeMode; }
-	public void EnterPrestigeMode() { prestigeMode = true; tutorialManager.ProgressSpecificTutorial(TutorialID.Drums); entityManager.MoveToEntity(); }
-	public void ExitPrestigeMode() { prestigeMode = false; uiManager.prestigeUI.ResetPrestigeUI(); entityManager.MoveToEntity(); }
+	public void EnterPrestigeMode() {
+		prestigeMode = true;
+		tutorialManager.ProgressSpecificTutorial(TutorialID.Drums);
+		entityManager.MoveToEntity();
+	}
 
-	public bool IsInTutorialMode() { return tutorialMode; }
-	public void EnterTutorialMode() { tutorialMode = true; ModeChanged(); }
-	public void ExitTutorialMode() { tutorialMode = false; ModeChanged(); }
+	public void ExitPrestigeMode() {
+		prestigeMode = false;
+		uiManager.prestigeUI.ResetPrestigeUI();
+		entityManager.MoveToEntity();
+	}
 
-	public bool IsInOptionsMode() { return optionsMode; }
-	public void EnterOptionsMode() { optionsMode = true; ModeChanged(); }
-	public void ExitOptionsMode() { optionsMode = false; ModeChanged(); }
+	public bool IsInTutorialMode() {
+		return tutorialMode;
+	}
 
-	public bool IsInRateMode() { return rateMode; }
-	public void EnterRateMode() { rateMode = true; ModeChanged(); }
-	public void ExitRateMode() { rateMode = false; ModeChanged(); }
+	public void EnterTutorialMode() {
+		tutorialMode = true;
+		ModeChanged();
+	}
+
+	public void ExitTutorialMode() {
+		tutorialMode = false;
+		ModeChanged();
+	}
+
+	public bool IsInOptionsMode() {
+		return optionsMode;
+	}
+
+	public void EnterOptionsMode() {
+		optionsMode = true;
+		ModeChanged();
+	}
+
+	public void ExitOptionsMode() {
+		optionsMode = false;
+		ModeChanged();
+	}
+
+	public bool IsInRateMode() {
+		return rateMode;
+	}
+
+	public void EnterRateMode() {
+		rateMode = true;
+		ModeChanged();
+	}
+
+	public void ExitRateMode() {
+		rateMode = false;
+		ModeChanged();
+	}
 
 	/// <summary>
 	/// The rate prompt's rate button.
@@ -211,13 +342,33 @@ public class GameManager : MonoBehaviour {
 		ExitRateMode();
 	}
 
-	public bool IsInPlayerMode() { return playerMode; }
-	public void EnterPlayerMode() { playerMode = true; ModeChanged(); }
-	public void ExitPlayerMode() { playerMode = false; ModeChanged(); }
+	public bool IsInPlayerMode() {
+		return playerMode;
+	}
 
-	public bool IsInReputationMode() { return reputationMode; }
-	public void EnterReputationMode() { reputationMode = true; ModeChanged(); }
-	public void ExitReputationMode() { reputationMode = false; ModeChanged(); }
+	public void EnterPlayerMode() {
+		playerMode = true;
+		ModeChanged();
+	}
+
+	public void ExitPlayerMode() {
+		playerMode = false;
+		ModeChanged();
+	}
+
+	public bool IsInReputationMode() {
+		return reputationMode;
+	}
+
+	public void EnterReputationMode() {
+		reputationMode = true;
+		ModeChanged();
+	}
+
+	public void ExitReputationMode() {
+		reputationMode = false;
+		ModeChanged();
+	}
 
 	/// <summary>
 	/// The reputation panel's claim button.
@@ -231,29 +382,77 @@ public class GameManager : MonoBehaviour {
 		ModeChanged();
 	}
 
-	public bool IsInQuickQuestMode() { return quickQuestMode; }
-	public void EnterQuickQuestMode() { quickQuestMode = true; ModeChanged(); }
-	public void ExitQuickQuestMode() { quickQuestMode = false; ModeChanged(); }
+	public bool IsInQuickQuestMode() {
+		return quickQuestMode;
+	}
 
-	public bool IsInResetMode() { return resetMode; }
+	public void EnterQuickQuestMode() {
+		quickQuestMode = true;
+		ModeChanged();
+	}
 
-	public bool IsInDefenderMode() { return defenderMode; }
-	public void EnterDefenderMode() { defenderMode = true; ModeChanged(); }
-	public void ExitDefenderMode() { defenderMode = false; ModeChanged(); }
+	public void ExitQuickQuestMode() {
+		quickQuestMode = false;
+		ModeChanged();
+	}
 
-	public bool IsInBattleMode() { return battleMode; }
-	public void EnterBattleMode() { battleMode = true; ModeChanged(); }
-	public void ExitBattleMode() { battleMode = false; ModeChanged(); }
+	public bool IsInResetMode() {
+		return resetMode;
+	}
 
-	public bool IsInBattleModeCoolDown() { return battleModeCoolDown; }
-	public void EnterBattleModeCoolDown() { battleModeCoolDown = true; ModeChanged(); }
-	public void ExitBattleModeCoolDown() { battleModeCoolDown = false; ModeChanged(); }
+	public bool IsInDefenderMode() {
+		return defenderMode;
+	}
+
+	public void EnterDefenderMode() {
+		defenderMode = true;
+		ModeChanged();
+	}
+
+	public void ExitDefenderMode() {
+		defenderMode = false;
+		ModeChanged();
+	}
+
+	public bool IsInBattleMode() {
+		return battleMode;
+	}
+
+	public void EnterBattleMode() {
+		battleMode = true;
+		ModeChanged();
+	}
+
+	public void ExitBattleMode() {
+		battleMode = false;
+		ModeChanged();
+	}
+
+	public bool IsInBattleModeCoolDown() {
+		return battleModeCoolDown;
+	}
+
+	public void EnterBattleModeCoolDown() {
+		battleModeCoolDown = true;
+		ModeChanged();
+	}
+
+	public void ExitBattleModeCoolDown() {
+		battleModeCoolDown = false;
+		ModeChanged();
+	}
 
 	/// <summary>
 	/// 0 is none, 1 is OrcUI's main panel and 2 its secondary panel.
 	/// </summary>
-	public int IsInOrcMode() { return orcMode; }
-	public void SetOrcMode(int newOrcMode) { orcMode = newOrcMode; ModeChanged(); }
+	public int IsInOrcMode() {
+		return orcMode;
+	}
+
+	public void SetOrcMode(int newOrcMode) {
+		orcMode = newOrcMode;
+		ModeChanged();
+	}
 
 	public bool IsInvaded() {
 		return defenderManager.IsInvaded();
