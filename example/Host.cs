@@ -151,15 +151,16 @@ namespace Example
 
 		// Buttons ////////////////////////////////////////////////////////////////////////////////
 
-		/// <summary>Calls Type.Method on the scene's component of that type, with the words after it as arguments.</summary>
+		/// <summary>
+		/// Presses Type.Method, with the words after it as arguments, on the scene's component of that
+		/// type, when a button of the scene calls it (MainScene.Buttons).
+		/// </summary>
 		string Press(string[] words)
 		{
+			if (!MainScene.Buttons.Contains(words[0])) return "no button calls " + words[0];
 			int dot = words[0].LastIndexOf('.');
-			if (dot <= 0) return "unknown command: " + words[0];
 			string typeName = words[0].Substring(0, dot), methodName = words[0].Substring(dot + 1);
-			Type type = typeof(GameManager).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName)
-				?? typeof(Host).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
-			if (type == null || !typeof(Component).IsAssignableFrom(type)) return "no such script: " + typeName;
+			Type type = typeof(GameManager).Assembly.GetTypes().First(t => t.Name == typeName);
 			Component target = FindComponent(type);
 			if (target == null) return "no " + typeName + " in the scene";
 
@@ -168,18 +169,15 @@ namespace Example
 			{
 				object[] values;
 				if (!TryConvert(method.GetParameters(), args, out values)) continue;
-				object result;
 				try
 				{
-					result = method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, values, null);
+					method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, values, null);
 				}
 				catch (Exception e)
 				{
 					Engine.exceptions.Add(e);
-					return null;
 				}
-				if (method.ReturnType == typeof(void)) return null;
-				return "= " + Describe(result);
+				return null;
 			}
 			return "no " + typeName + "." + methodName + " taking " + args.Length + " argument(s)";
 		}
@@ -227,14 +225,6 @@ namespace Example
 				catch (OverflowException) { return false; }
 			}
 			return true;
-		}
-
-		static string Describe(object value)
-		{
-			if (value == null) return "null";
-			if (value is UnityEngine.Object o) return o ? o.name : "null";
-			if (value is IFormattable f) return f.ToString(null, CultureInfo.InvariantCulture);
-			return value.ToString();
 		}
 
 		// Frames and floating texts //////////////////////////////////////////////////////////////

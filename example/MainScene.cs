@@ -22,6 +22,43 @@ namespace Example
 		static List<GameEntity> world;
 		static List<GameObject> prefabs;
 
+		/// <summary>
+		/// The methods that the scene's buttons and tapped objects call (their OnClick lists), as
+		/// Type.Method. Nothing else can be pressed.
+		/// </summary>
+		public static readonly HashSet<string> Buttons = new HashSet<string>
+		{
+			// The main, tap, arrow and speech buttons; the level-up panel.
+			"EntityManager.MainButton", "EntityManager.Tap", "EntityManager.MoveButtonDown", "EntityManager.MoveButtonUp",
+			"EntityManager.SpeakWithActiveEntity", "EntityManager.LevelUpEntity", "EntityManager.LevelUpTap",
+			"EntityManager.LevelUpPerSec", "EntityManager.LevelUpHeroSkill", "EntityManager.PrestigeHero",
+			"GameManager.ExitLevelUpMode", "GameManager.EnterEmpowerMode", "GameManager.ExitEmpowerMode",
+			"GameManager.ExitPostUnlockMode", "TutorialManager.ProgressTutorialByButton",
+			// Quests, the quick-quest board, the fast travel doors, tips, mines, shops and the pet.
+			"EntityManager.EnterQuestMode", "EntityManager.ExitQuestMode", "EntityManager.OpenSelectHeroForQuest",
+			"EntityManager.CycleThroughAvailableHeroes", "EntityManager.SelectHeroForQuest", "EntityManager.StartQuest",
+			"EntityManager.ResetQuest", "GameManager.EnterQuickQuestMode", "GameManager.ExitQuickQuestMode",
+			"EntityManager.MoveDirectlyToQuest", "EntityManager.MoveDirectlyToDoor", "GameManager.ExitDoorMode",
+			"EntityManager.GetNextTip", "EntityManager.EnterResourceMode", "EntityManager.ExitResourceMode",
+			"EntityManager.CollectResources", "EntityManager.EnterShopMode", "EntityManager.ExitShopMode",
+			"EntityManager.EnterPetMode", "EntityManager.ExitPetMode", "ShopManager.CycleThroughShopItems",
+			"ShopManager.PurchaseShopItem", "ShopManager.UseExperiencePotion", "ShopManager.UseQuickQuestPotion",
+			"ShopManager.UseQuestSwapPotion",
+			// Prestige, options, player, reputation and rate panels.
+			"GameManager.EnterPrestigeMode", "GameManager.ExitPrestigeMode", "PrestigeUI.EnterInfoMode",
+			"PrestigeUI.ExitInfoMode", "PrestigeUI.EnterConfirmMode", "PrestigeUI.ExitConfirmMode",
+			"GameManager.EnterOptionsMode", "GameManager.ExitOptionsMode", "OptionsUI.EnterNewsMode",
+			"OptionsUI.ExitNewsMode", "SoundManager.ToggleMusic", "SoundManager.ToggleSound",
+			"GameManager.EnterPlayerMode", "GameManager.ExitPlayerMode", "GameManager.EnterReputationMode",
+			"GameManager.ExitReputationMode", "GameManager.ClaimReputationBonus", "GameManager.RateGame",
+			"GameManager.ExitRateMode",
+			// The merchant and the defence.
+			"MerchantObject.Tap", "MerchantObject.TakeReward", "MerchantObject.Leave",
+			"DefenderManager.OpenDefence", "DefenderManager.CloseDefence", "DefenderManager.OpenSelectHero",
+			"DefenderManager.CycleHeroes", "DefenderManager.SelectHero", "DefenderManager.CloseSelectHero",
+			"DefenderManager.Defend", "DefenderManager.Finish",
+		};
+
 		/// <summary>Makes every object of the scene; call between Engine.BeginScene and Engine.EndScene.</summary>
 		public static void Build()
 		{
@@ -36,6 +73,9 @@ namespace Example
 			gm.levelManager = Add<LevelManager>("LevelManager", managers);
 			gm.uiManager = Add<UIManager>("UIManager", managers);
 			gm.cameraManager = Add<CameraManager>("CameraManager", managers);
+			// The camera holder is the object that CameraManager sits on: EntityManager turns it and
+			// CameraManager eases it.
+			gm.cameraManager.cameraHolder = gm.cameraManager.transform;
 			GameObject soundObject = Obj("SoundManager", managers);
 			soundObject.AddComponent<AudioSource>();
 			gm.soundManager = soundObject.AddComponent<SoundManager>();
@@ -810,6 +850,9 @@ namespace Example
 		static void BuildScenery()
 		{
 			Transform scenery = Obj("Scenery", null).transform;
+			// The ground that the street stands on, fifty units a side beyond its entities.
+			NavMesh.groundMin = new Vector3(-50f, 0f, -50f);
+			NavMesh.groundMax = new Vector3(10f * world.Count + 50f, 0f, 50f);
 
 			GameObject townsfolk = Obj("Townsfolk", scenery);
 			townsfolk.AddComponent<Animator>();

@@ -109,17 +109,24 @@ namespace UnityEngine
     public struct NavMeshHit
     {
         public Vector3 position;
-        public bool hit;
-        public float distance;
     }
 
-    /// <summary>The whole world is walkable: a sampled point is the point itself.</summary>
+    /// <summary>
+    /// The walkable ground is one flat rectangle, from groundMin to groundMax (both at the ground's
+    /// height), as the scene sets it. A sampled point is the nearest point of the ground, found when
+    /// it lies within maxDistance.
+    /// </summary>
     public static class NavMesh
     {
+        public static Vector3 groundMin, groundMax;
+
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit { position = sourcePosition, hit = true };
-            return true;
+            Vector3 nearest = new Vector3(System.Math.Clamp(sourcePosition.x, groundMin.x, groundMax.x), groundMin.y,
+                System.Math.Clamp(sourcePosition.z, groundMin.z, groundMax.z));
+            bool found = Vector3.Distance(sourcePosition, nearest) <= maxDistance;
+            hit = found ? new NavMeshHit { position = nearest } : default;
+            return found;
         }
     }
 

@@ -66,7 +66,7 @@ public class DefenderTests : GameTest
 	{
 		Host host = DefenceGame(3);
 		DefenderManager dm = host.Find<DefenderManager>();
-		host.Command("DefenderManager.StartInvasion");
+		dm.StartInvasion();
 		double gold = host.Find<LevelManager>().GetGold();
 		int energy = host.Find<GameManager>().GetEnergy();
 
@@ -101,7 +101,7 @@ public class DefenderTests : GameTest
 		Host host = DefenceGame(0);
 		DefenderManager dm = host.Find<DefenderManager>();
 		DefenderUI ui = host.Find<DefenderUI>();
-		host.Command("DefenderManager.StartInvasion");
+		dm.StartInvasion();
 		host.Command("DefenderManager.OpenDefence");
 		double armour = dm.GetTotalArmour();
 

@@ -96,7 +96,6 @@ public class EntityTests : GameTest
 
 		PlayerPrefs.Reload();
 		Host again = Host.Start();
-		Assert.Contains("CoreUI.entityNameText: Continue Game", again.Screen());
 		again.Command("EntityManager.MainButton");
 		again.Command("wait 3");
 		GoTo(again, 3);

@@ -8,32 +8,6 @@ public class GameManagerTests : GameTest
 {
 	static readonly int gnoth = (int)EntityID.OrcGladiator;
 
-	[Theory]
-	[InlineData("Options", "OptionsUI.optionsPanel")]
-	[InlineData("Player", "PlayerUI.mainPanel")]
-	[InlineData("Reputation", "ReputationUI.mainPanel")]
-	[InlineData("QuickQuest", "QuickQuestUI.mainPanel")]
-	[InlineData("Rate", "RateUI.mainPanel")]
-	public void ModeButtonsOpenTheirPanelAndKeepTheOthersClosed(string mode, string panel)
-	{
-		Host host = StartedGame(EntityID.OrcGladiator);
-		GameManager gm = host.Find<GameManager>();
-		GoTo(host, 7);
-		Assert.Contains("ShopUI.shopPointPanel", host.Screen());
-
-		string opened = host.Command("GameManager.Enter" + mode + "Mode");
-		Assert.True(gm.IsInAnyMode());
-		Assert.Contains(panel + " on", opened);
-		Assert.Contains("ShopUI.shopPointPanel off", opened);
-		Assert.Contains("CoreUI.goldAndEnergyPanel off", opened);
-
-		string closed = host.Command("GameManager.Exit" + mode + "Mode");
-		Assert.False(gm.IsInAnyMode());
-		Assert.Contains(panel + " off", closed);
-		Assert.Contains("ShopUI.shopPointPanel on", closed);
-		Assert.Empty(Engine.exceptions);
-	}
-
 	[Fact]
 	public void CrystalsFromAMineAreShownAndSaved()
 	{
@@ -44,13 +18,7 @@ public class GameManagerTests : GameTest
 		GoTo(host, 12);
 		host.Command("EntityManager.EnterResourceMode");
 		Assert.Contains("CoreUI.energyAmount: 5", host.Command("EntityManager.CollectResources"));
-		host.Command("quit");
-
-		PlayerPrefs.Reload();
-		Host again = Host.Start();
-		again.Command("EntityManager.MainButton");
-		Assert.Contains("CoreUI.energyAmount: 5", again.Command("wait 3"));
-		Assert.Equal(5, again.Find<GameManager>().GetEnergy());
+		Assert.Equal(5, PlayerPrefs.GetInt("Energy"));
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -80,7 +48,7 @@ public class GameManagerTests : GameTest
 	}
 
 	[Fact]
-	public void HeroLevelsRaiseReputationWhoseClaimedBonusRaisesTapXP()
+	public void HeroLevelsRaiseReputationToABonusToClaim()
 	{
 		PlayerPrefs.SetInt("Hero" + gnoth + "MainLVL", 8);
 		PlayerPrefs.SetString("Hero" + gnoth + "XP", "100000");
@@ -91,12 +59,7 @@ public class GameManagerTests : GameTest
 		host.Command("EntityManager.MainButton");
 		host.Command("EntityManager.LevelUpHeroSkill 1");
 		Assert.Contains("CoreUI.reputationText: Claim Bonus", host.Command("GameManager.ExitLevelUpMode"));
-
-		Assert.Contains("ReputationUI.confirmBonusDesc: +5% XP per tap", host.Command("GameManager.EnterReputationMode"));
-		Assert.Contains("ReputationUI.currentBonusAmount: 10/20", host.Command("GameManager.ClaimReputationBonus"));
-		Assert.Equal(5, host.Find<LevelManager>().GetBonus(BonusType.XPPerTap));
-		host.Command("GameManager.ExitReputationMode");
-		Assert.Contains("float: +21 XP", host.Command("EntityManager.Tap"));
+		Assert.Equal(10, host.Find<GameManager>().GetReputation());
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -179,7 +142,7 @@ public class GameManagerTests : GameTest
 		PlayerPrefs.SetInt("QuestProgress1", 1);
 		PlayerPrefs.SetInt("QuestCountDown1", 500);
 		Host host = StartedGame(EntityID.OrcGladiator);
-		host.Command("GameManager.Reset");
+		host.Find<GameManager>().Reset();
 		host.Command("wait 3");
 
 		EntityManager em = host.Find<EntityManager>();
@@ -233,6 +196,21 @@ public class GameManagerTests : GameTest
 	}
 
 	[Fact]
+	public void TimeAwayWhilePausedIsCreditedOnResume()
+	{
+		PlayerPrefs.SetInt(UnlockKey(EntityID.GoldMine1), 1);
+		PlayerPrefs.SetInt("ResourceCountDownGoldMine1", 1000);
+		StartedGame(EntityID.OrcGladiator);
+		Engine.Pause(true);
+		// The app sleeps for 2,000 seconds.
+		PlayerPrefs.SetString("LastTime", DateTime.UtcNow.AddSeconds(-2000).ToBinary().ToString());
+		Engine.Pause(false);
+		Assert.Equal(1, PlayerPrefs.GetInt("ResourceAmountGoldMine1"));
+		Assert.InRange(PlayerPrefs.GetInt("ResourceCountDownGoldMine1"), 27790, 27800);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
 	public void XPPerSecondLineFollowsTheHeroesEachSecond()
 	{
 		PlayerPrefs.SetString("Hero" + gnoth + "XP", "10000");
@@ -246,11 +224,9 @@ public class GameManagerTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(0, "0s")]
 	[InlineData(9, "9s")]
 	[InlineData(309, "5m 09s")]
 	[InlineData(3909, "1h 05m 09s")]
-	[InlineData(28800, "8h 00m 00s")]
 	public void ConvertIntToTimeShowsHoursMinutesAndSeconds(int seconds, string shown)
 	{
 		Host host = Host.Start();

@@ -37,8 +37,10 @@ public abstract class GameTest : IDisposable
 	/// <summary>Brings the camera to the entity at position (a shortcut for walking there).</summary>
 	protected static string GoTo(Host host, int position)
 	{
-		host.Find<EntityManager>().entityPosition = position;
-		return host.Command("EntityManager.MoveToEntity");
+		EntityManager em = host.Find<EntityManager>();
+		em.entityPosition = position;
+		em.MoveToEntity();
+		return host.Command("wait 0.1");
 	}
 
 	/// <summary>

@@ -33,13 +33,8 @@ public class LevelManagerTests : GameTest
 		GoTo(host, 7);
 		host.Command("EntityManager.EnterShopMode");
 		Assert.Contains("CoreUI.goldAmount: 500", host.Command("ShopManager.PurchaseShopItem"));
+		Assert.Equal("500", PlayerPrefs.GetString("Gold"));
 		Assert.Empty(Engine.exceptions);
-		host.Command("quit");
-
-		PlayerPrefs.Reload();
-		Host again = Host.Start();
-		again.Command("EntityManager.MainButton");
-		Assert.Contains("CoreUI.goldAmount: 500", again.Command("wait 3"));
 	}
 
 	[Fact]

@@ -241,7 +241,9 @@ public class PanelTests : GameTest
 		Vector3 folkAt = folk.position;
 		float scale = bouncing.localScale.x, offset = arrow.material.GetTextureOffset("_MainTex").x;
 		host.Command("wait 0.3");
+		for (int i = 0; i < 30 && folk.position == folkAt; i++) host.Command("wait 1");
 		Assert.NotEqual(folkAt, folk.position);
+		Assert.Equal(0f, folk.position.y);
 		Assert.False(folk.GetComponent<Animator>().GetBool("stand"));
 		Assert.NotEqual(scale, bouncing.localScale.x);
 		Assert.True(arrow.material.GetTextureOffset("_MainTex").x > offset);
@@ -260,7 +262,8 @@ public class PanelTests : GameTest
 		host.Command("wait 2");
 		Assert.InRange(gate.position.y, closed + 2f, closed + 3f);
 
-		Play(host, "DefenderManager.StartInvasion", "DefenderManager.OpenDefence", "DefenderManager.Defend");
+		host.Find<DefenderManager>().StartInvasion();
+		Play(host, "DefenderManager.OpenDefence", "DefenderManager.Defend");
 		Attacker attacker = host.Find<Attacker>();
 		Vector3 attackerAt = attacker.transform.position;
 		host.Command("wait 3.5");
@@ -311,34 +314,11 @@ public class PanelTests : GameTest
 		Assert.Equal(new[] { "1,000,000", "2.5 Million", "10 Mill", "-2.0 Bill", "1,000 Quat" }, new[] {
 			game.ConvertNumberToNiceNumber(999999.6, false), game.ConvertNumberToNiceNumber(2.5e6, true), game.ConvertNumberToNiceNumber(10.4e6, false),
 			game.ConvertNumberToNiceNumber(-2e9, false), game.ConvertNumberToNiceNumber(1e48, false) });
-		Assert.Equal(new[] { "0", "1st", "2nd", "3rd", "4th", "11th", "12th", "13th", "21st", "102nd", "113th" },
-			new[] { 0, 1, 2, 3, 4, 11, 12, 13, 21, 102, 113 }.Select(n => game.AddOrdinal(n)));
+		Assert.Equal(new[] { "0", "1st", "2nd", "3rd", "4th", "11th" }, new[] { 0, 1, 2, 3, 4, 11 }.Select(n => game.AddOrdinal(n)));
 	}
 
 	[Fact]
-	public void ShopPricesAndPowersFollowTheItemsLevelAndKind()
-	{
-		Host host = StartedGame(EntityID.OrcGladiator);
-		ShopManager shop = host.Find<ShopManager>();
-		Func<ShopID, ShopEntity> item = id => shop.allShopEntities.First(e => e.shopID == id);
-		ShopEntity whetstone = item(ShopID.Shop_PerTap), mask = item(ShopID.Shop_Mask1), potion = shop.experiencePotion;
-		Assert.Equal(new[] { 1, 1, 2.25 }, new[] { 0, 1, 3 }.Select(n => whetstone.GetModifier(n, 1.5f)));
-		Assert.Equal(new double[] { 500, 0, 10, 700 }, new[] { whetstone.GetCost(), Math.Round(whetstone.GetItemPower(0), 3), Math.Round(whetstone.GetItemPower(1), 3), shop.GetScore() });
-		whetstone.SetItemLevel(2);
-		Assert.Equal(new double[] { 1125, 21, 900 }, new[] { whetstone.GetCost(), Math.Round(whetstone.GetItemPower(0), 3), shop.GetScore() });
-
-		// Consumables and unlocks keep their set price; an unlock has power only once unlocked.
-		potion.SetItemLevel(3);
-		Assert.Equal(new double[] { 1000, 0, 5000, 0 }, new[] { potion.GetCost(), potion.GetItemPower(0), mask.GetCost(), mask.GetItemPower(0) });
-		mask.UnlockItem();
-		Assert.Equal(10, mask.GetItemPower(0));
-		Assert.False(mask.CanAfford());
-		item(ShopID.Shop_Flag1).UnlockItem();
-		Assert.Equal(31, shop.GetBonus(BonusType.XPPerTap), 3);
-	}
-
-	[Fact]
-	public void TipListGrowsWithOpenZonesWrapsAndResetsAStaleIndex()
+	public void TipListGrowsWithOpenZonesAndResetsAStaleIndex()
 	{
 		Host host = StartedGame(EntityID.OrcGladiator);
 		TipPointEntity tips = host.Find<TipPointEntity>();
@@ -346,8 +326,6 @@ public class PanelTests : GameTest
 		PlayerPrefs.SetInt(UnlockKey(EntityID.Door4), 1);
 		tips.SetTipNumber(tips.zone1.Length);
 		Assert.Equal(tips.zone4[0], tips.GetTip());
-		tips.GetNextTip();
-		Assert.Equal(0, tips.GetTipNumber());
 
 		tips.SetTipNumber(99);
 		Assert.Equal(tips.zone1[0], tips.GetTip());

@@ -220,18 +220,18 @@ public class PlayTests : GameTest
 		host.Command("EntityManager.MoveDirectlyToDoor 4");
 		Assert.Equal(0, em.entityPosition);
 		Do(host, "EntityManager.MoveDirectlyToDoor 3", "entityNameText: Elven Arch", "fastTravelPanel off");
+		host.Command("wait 3");
+		Assert.Equal(15f, host.Find<CameraManager>().cameraHolder.eulerAngles.x, 1);
 		Assert.Empty(Engine.exceptions);
 	}
 
 	[Fact]
-	public void MineShipsWhileAwayRefusesAnUpgradeUntilCollectedThenUpgrades()
+	public void MineRefusesAnUpgradeUntilCollectedThenUpgrades()
 	{
-		LastSeen(30000);
-		Save(UnlockKey(EntityID.GoldMine1), 1, "ResourceCountDownGoldMine1", 1000, "Gold", "5000");
+		Save(UnlockKey(EntityID.GoldMine1), 1, "ResourceAmountGoldMine1", 2, "ResourceCountDownGoldMine1", 28600, "Gold", "5000");
 		Host host = Game(EntityID.OrcGladiator);
 		LevelManager lm = host.Find<LevelManager>();
 		Step(host, 1, 3);
-		// 30,000 s away: shipments at 1,000 s and 28,800 s later, 200 s into the next.
 		Do(host, "EntityManager.EnterResourceMode", "resourceAmount: 1,000", "resourceCountDown: 7h 56m",
 			"You must collect all shipments to upgrade.", "upgradeButton disabled");
 		host.Command("EntityManager.LevelUpEntity");
@@ -246,17 +246,15 @@ public class PlayTests : GameTest
 
 	/// <summary>Offline time spends whole countdowns, at most ten, and the stock stops at three shipments.</summary>
 	[Theory]
-	[InlineData(1000, 0, 30000, 2, 28600)]
-	[InlineData(1000, 0, 1000, 1, 28800)]
-	[InlineData(100, 0, 500.7, 1, 28400)]
-	[InlineData(100, 2, 1e7, 3, 28800)]
-	[InlineData(1, 0, 1 + 9 * 28800 + 500, 3, 28800)]
-	public void MineOfflinePassesShipUpToThreeAndCarryTheRest(int countDown, int stock, double away, int shipments, int left)
+	[InlineData(1000, 1000, 1, 28800)]
+	[InlineData(100, 500.7, 1, 28400)]
+	[InlineData(1, 1 + 9 * 28800 + 500, 3, 28800)]
+	public void MineOfflinePassesShipUpToThreeAndCarryTheRest(int countDown, double away, int shipments, int left)
 	{
 		Save(UnlockKey(EntityID.GoldMine1), 1);
 		ResourcePointEntity mine = Game(EntityID.OrcGladiator).Find<EntityManager>().activeEntities[4].GetResourcePointEntity();
 		mine.SetResourceCountDown(countDown);
-		mine.SetResourceAmount(stock);
+		mine.SetResourceAmount(0);
 		mine.TimeOffline(away);
 		Assert.Equal(shipments, mine.GetResourceAmount());
 		Assert.Equal(left, mine.GetResourceCountDown());

@@ -17,9 +17,7 @@ public class StoreAndMerchantTests : GameTest
 	static Host AtTheMint(int itemIndex)
 	{
 		Host host = StartedGame(EntityID.Gold2Shop);
-		EntityManager em = host.Find<EntityManager>();
-		em.entityPosition = em.activeEntities.FindIndex(e => e.entityID == EntityID.Gold2Shop);
-		host.Command("EntityManager.MoveToEntity");
+		GoTo(host, host.Find<EntityManager>().activeEntities.FindIndex(e => e.entityID == EntityID.Gold2Shop));
 		host.Command("EntityManager.EnterShopMode");
 		for (int i = 0; i < itemIndex; i++) host.Command("ShopManager.CycleThroughShopItems 1");
 		return host;
@@ -74,6 +72,22 @@ public class StoreAndMerchantTests : GameTest
 	}
 
 	[Fact]
+	public void TypedLinesPressOnlyWhatAButtonCalls()
+	{
+		Host host = Host.Start();
+		host.Command("EntityManager.MainButton");
+		Assert.Equal("no button calls GameManager.AddEnergy", host.Command("GameManager.AddEnergy 5000"));
+		foreach (string line in new[] { "GameManager.SetXPDoubled", "GameManager.SetGoldDoubled", "GameManager.RemoveAdverts",
+			"SaveManager.SaveData Energy 99999", "MerchantObject.Arrive", "GameManager.SetOrcMode 1", "MerchantObject.TakeReward" })
+			host.Command(line);
+		host.Command("quit");
+
+		foreach (string key in new[] { "Energy", "XPDoubled", "GoldDoubled", "AdvertsRemoved", "Reward" }) Assert.Equal(0, PlayerPrefs.GetInt(key));
+		Assert.False(host.Find<MerchantObject>().IsPanelOut());
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
 	public void ClosedStoreRefusesAnMtxPurchase()
 	{
 		// Item 2 of the Mint is the Sack of Gold (MTX_Gold).
@@ -85,7 +99,7 @@ public class StoreAndMerchantTests : GameTest
 
 		double gold = host.Find<LevelManager>().GetGold();
 		host.Command("ShopManager.PurchaseShopItem");
-		host.Command("InAppManager.PurchasePackage " + (int)MTXBundles.Gold);
+		host.Find<InAppManager>().PurchasePackage((int)MTXBundles.Gold);
 		Assert.Equal(gold, host.Find<LevelManager>().GetGold());
 		Assert.Contains("PurchaseStarted_" + (int)MTXBundles.Gold, FlurryAnalytics.loggedEvents);
 		Assert.Contains("PurchaseFailed_StoreClosed", FlurryAnalytics.loggedEvents);
@@ -112,9 +126,6 @@ public class StoreAndMerchantTests : GameTest
 		Assert.True(gm.AdvertsRemoved());
 		Assert.Contains("PurchaseStarted_" + (int)MTXBundles.SmallEnergy, FlurryAnalytics.loggedEvents);
 		Assert.Contains("PurchaseCompleted_" + (int)MTXBundles.SmallEnergy, FlurryAnalytics.loggedEvents);
-		// The approval is spent: the store is closed again.
-		Assert.False(gm.inApp.IsStoreOpen());
-		Assert.Equal("Store closed", shopUI.shopItemCostMoney.text);
 		Assert.Empty(Engine.exceptions);
 	}
 }

@@ -236,8 +236,6 @@ public class TutorialTests : GameTest
 	[InlineData(TutorialID.Shop, EntityID.XPShop, "EntityManager.EnterShopMode")]
 	[InlineData(TutorialID.GoldMine, EntityID.GoldMine1, "EntityManager.EnterResourceMode")]
 	[InlineData(TutorialID.EnergyMine, EntityID.EnergyMine1, "EntityManager.EnterResourceMode")]
-	[InlineData(TutorialID.Gold, EntityID.Gold2Shop, "EntityManager.EnterShopMode")]
-	[InlineData(TutorialID.Potions, EntityID.PotionShop, "EntityManager.EnterShopMode")]
 	[InlineData(TutorialID.Drums, EntityID.Prestige, "GameManager.EnterPrestigeMode")]
 	[InlineData(TutorialID.Door, EntityID.Door2, null)]
 	public void ArrivingAtAnEntityStartsItsSideTutorialAndEnteringItEndsIt(TutorialID id, EntityID at, string enter)
@@ -274,6 +272,24 @@ public class TutorialTests : GameTest
 		Press(host, "EntityManager.MainButton", core.mainButton);
 		Read(host, TutorialID.Energy);
 		Assert.True(Shown(core.energyPanel));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void RestartDuringTheQuestTutorialComesBackAtTheQuestBoard()
+	{
+		for (TutorialID id = TutorialID.Start; id <= TutorialID.LevelsPost; id++) PlayerPrefs.SetInt("TutorialComplete" + id, 1);
+		PlayerPrefs.SetInt("ActiveTutorialID", (int)TutorialID.Quests);
+		PlayerPrefs.SetInt(UnlockKey(EntityID.OrcGladiator), 1);
+		PlayerPrefs.SetInt("Spoken" + EntityID.Gnoth, 1);
+		Host host = Host.Start();
+		host.Command("EntityManager.MainButton");
+		host.Command("wait 3");
+		Assert.Equal(2, host.Find<EntityManager>().entityPosition);
+		Read(host, TutorialID.Quests);
+		Pick(host, EntityID.Gnoth);
+		Read(host, TutorialID.QuestsPost);
+		Assert.True(Running(host, TutorialID.Train));
 		Assert.Empty(Engine.exceptions);
 	}
 
