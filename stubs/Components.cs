@@ -32,8 +32,6 @@ namespace UnityEngine
         [SerializeField] Material shared;
         bool ownMaterial;
 
-        public Material sharedMaterial { get => shared; set { shared = value; ownMaterial = false; } }
-
         /// <summary>The first read makes this renderer its own copy of the shared material, as Unity does.</summary>
         public Material material
         {
@@ -50,22 +48,15 @@ namespace UnityEngine
         }
     }
 
-    public sealed class MeshRenderer : Renderer { }
     public sealed class TrailRenderer : Renderer { }
 
     public sealed class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool mute, loop;
 
-        public bool isPlaying { get; private set; }
-        public AudioClip lastOneShot { get; private set; }
-        public int oneShotCount { get; private set; }
-
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { lastOneShot = clip; oneShotCount++; }
+        public void Play() { }
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
     }
 
     public static class AudioListener
@@ -77,30 +68,23 @@ namespace UnityEngine
     public sealed class Animator : Behaviour
     {
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
         public string lastTrigger { get; private set; }
-        public int triggerCount { get; private set; }
-        public string lastState { get; private set; }
 
-        public void SetTrigger(string name) { lastTrigger = name; triggerCount++; }
+        public void SetTrigger(string name) => lastTrigger = name;
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
-        public void SetInteger(string name, int value) => ints[name] = value;
-        public int GetInteger(string name) => ints.TryGetValue(name, out var v) ? v : 0;
         public void SetFloat(string name, float value) => floats[name] = value;
         public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
-        public void Play(string stateName) => lastState = stateName;
     }
 
     public sealed class Animation : Behaviour
     {
         public string lastClip { get; private set; }
-        public string queuedClip { get; private set; }
 
-        public bool Play(string animation) { lastClip = animation; queuedClip = null; return true; }
-        public void PlayQueued(string animation) => queuedClip = animation;
+        public bool Play(string animation) { lastClip = animation; return true; }
+        public void PlayQueued(string animation) { }
     }
 
     public sealed class Camera : Behaviour { }
@@ -139,7 +123,6 @@ namespace UnityEngine
 
         public Vector3 destination { get => target; set => SetDestination(value); }
         public bool hasPath => moving;
-        public float remainingDistance => moving ? Vector3.Distance(transform.position, target) : 0f;
 
         public bool SetDestination(Vector3 target)
         {

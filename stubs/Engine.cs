@@ -87,13 +87,6 @@ namespace UnityEngine
             ProcessDestroys();
         }
 
-        /// <summary>Frames until that much game time has passed.</summary>
-        public static void Run(float seconds)
-        {
-            int frames = (int)Math.Ceiling(seconds / frameTime - 1e-4);
-            for (int i = 0; i < frames; i++) Frame();
-        }
-
         /// <summary>OnApplicationPause(paused) to every live behaviour that has woken.</summary>
         public static void Pause(bool paused)
         {
@@ -119,8 +112,7 @@ namespace UnityEngine
             objects.Clear(); runners.Clear(); routines.Clear(); doomed.Clear(); exceptions.Clear();
             time = 0; frame = 0; building = false;
             Prime31.FlurryAnalytics.loggedEvents.Clear();
-            Social.lastReportedScore = 0; Social.lastReportedBoard = null;
-            Application.lastURL = null;
+            Social.lastReportedScore = 0;
             AudioListener.pause = false; AudioListener.volume = 1f;
         }
 

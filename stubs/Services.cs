@@ -27,7 +27,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => Data.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => Data.ContainsKey(key);
         public static void DeleteKey(string key) => Data.Remove(key);
         public static void DeleteAll() => Data.Clear();
 
@@ -86,24 +85,18 @@ namespace UnityEngine
 
     public static class Application
     {
-        /// <summary>The last address OpenURL was asked to open.</summary>
-        public static string lastURL;
-
         /// <summary>Hands the scene name to the host through Engine.onLoadLevel.</summary>
         public static void LoadLevelAsync(string levelName) => Engine.onLoadLevel?.Invoke(levelName);
-        public static void OpenURL(string url) => lastURL = url;
     }
 
     /// <summary>The platform's leaderboards: remembers the last score reported, and every report succeeds.</summary>
     public static class Social
     {
         public static long lastReportedScore;
-        public static string lastReportedBoard;
 
         public static void ReportScore(long score, string board, Action<bool> callback)
         {
             lastReportedScore = score;
-            lastReportedBoard = board;
             callback?.Invoke(true);
         }
     }

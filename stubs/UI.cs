@@ -1,26 +1,6 @@
-// Stand-in for Unity's UI module (UnityEngine.UI, with UnityEngine.Events and CanvasRenderer): the members the
+// Stand-in for Unity's UI module (UnityEngine.UI, with CanvasRenderer): the members the
 // game's scripts call, run by the host in example/. Widgets only remember what they were told; nothing is drawn.
-using System;
 using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-
-namespace UnityEngine.Events
-{
-    public delegate void UnityAction();
-
-    /// <summary>Listeners added at run time; Instantiate gives a copy none of them.</summary>
-    [Serializable]
-    public class UnityEvent
-    {
-        readonly List<UnityAction> calls = new List<UnityAction>();
-        public void AddListener(UnityAction call) => calls.Add(call);
-        public void Invoke()
-        {
-            foreach (var call in calls.ToArray()) call();
-        }
-    }
-}
 
 namespace UnityEngine
 {
@@ -42,13 +22,9 @@ namespace UnityEngine.UI
 
         public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
 
-        /// <summary>The alpha the last CrossFadeAlpha fades to.</summary>
-        public float crossFadeTargetAlpha { get; private set; } = 1f;
-
         /// <summary>Fades canvasRenderer's alpha to alpha over duration seconds of game time (at once if inactive).</summary>
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
-            crossFadeTargetAlpha = alpha;
             if (fade != null) StopCoroutine(fade);
             fade = null;
             if (duration <= 0f || !Engine.Running(gameObject)) { canvasRenderer.SetAlpha(alpha); return; }
@@ -74,7 +50,6 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
     }
 
     public class Selectable : MonoBehaviour
@@ -82,9 +57,5 @@ namespace UnityEngine.UI
         public bool interactable = true;
     }
 
-    public class Button : Selectable
-    {
-        [Serializable] public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
-    }
+    public class Button : Selectable { }
 }
