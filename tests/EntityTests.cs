@@ -95,9 +95,7 @@ public class EntityTests : GameTest
 		host.Command("quit");
 
 		PlayerPrefs.Reload();
-		Host again = Host.Start();
-		again.Command("EntityManager.MainButton");
-		again.Command("wait 3");
+		Host again = Continue();
 		GoTo(again, 3);
 		string odalf = again.Screen();
 		Assert.Contains("CoreUI.entityNameText: Odalf", odalf);

@@ -34,6 +34,36 @@ public abstract class GameTest : IDisposable
 		return Enum.GetName(typeof(EntityID), id);
 	}
 
+	/// <summary>Steps along the street, one arrow press at a time (negative: left); returns what was shown.</summary>
+	protected static string Walk(Host host, int steps)
+	{
+		string seen = "";
+		for (int i = 0; i < Math.Abs(steps); i++)
+		{
+			seen += host.Command("EntityManager.MoveButtonDown " + Math.Sign(steps)) + "\n";
+			host.Command("EntityManager.MoveButtonUp");
+			host.Command("wait 1");
+		}
+		return seen;
+	}
+
+	/// <summary>Asserts that output holds each of the lines; returns it.</summary>
+	protected static string Shows(string output, params string[] lines)
+	{
+		foreach (string line in lines) Assert.Contains(line, output);
+		return output;
+	}
+
+	/// <summary>Starts the game on the save as it stands: the title's main button, then the start's fade.</summary>
+	protected static Host Continue()
+	{
+		Host host = Host.Start();
+		host.Command("EntityManager.MainButton");
+		host.Command("wait 3");
+		Assert.True(host.Find<GameManager>().GameStarted());
+		return host;
+	}
+
 	/// <summary>Brings the camera to the entity at position (a shortcut for walking there).</summary>
 	protected static string GoTo(Host host, int position)
 	{
@@ -52,11 +82,6 @@ public abstract class GameTest : IDisposable
 		foreach (TutorialID id in Enum.GetValues(typeof(TutorialID))) PlayerPrefs.SetInt("TutorialComplete" + id, 1);
 		PlayerPrefs.SetInt("RateShown", 1);
 		foreach (EntityID id in hired) PlayerPrefs.SetInt(UnlockKey(id), 1);
-
-		Host host = Host.Start();
-		host.Command("EntityManager.MainButton");
-		host.Command("wait 3");
-		Assert.True(host.Find<GameManager>().GameStarted());
-		return host;
+		return Continue();
 	}
 }

@@ -7,28 +7,10 @@ using Xunit;
 /// <summary>Shops, the prestige point, tips, options, rating, the player and reputation panels, score, scenery, numbers, analytics.</summary>
 public class PanelTests : GameTest
 {
-	/// <summary>Steps along the street, one arrow press at a time (negative: left); returns what was shown.</summary>
-	static string Walk(Host host, int steps)
-	{
-		string seen = "";
-		for (int i = 0; i < Math.Abs(steps); i++)
-		{
-			seen += host.Command("EntityManager.MoveButtonDown " + Math.Sign(steps)) + "\n";
-			host.Command("EntityManager.MoveButtonUp");
-			host.Command("wait 1");
-		}
-		return seen;
-	}
-
 	/// <summary>Several typed lines; returns all they showed.</summary>
 	static string Play(Host host, params string[] lines)
 	{
 		return string.Join("\n", lines.Select(host.Command));
-	}
-
-	static void Shows(string output, params string[] lines)
-	{
-		foreach (string line in lines) Assert.Contains(line, output);
 	}
 
 	static Host RichGame(params EntityID[] hired)

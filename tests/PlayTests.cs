@@ -32,27 +32,10 @@ public class PlayTests : GameTest
 		Save(more);
 	}
 
-	static string Shows(string output, params string[] lines)
-	{
-		foreach (string line in lines) Assert.Contains(line, output);
-		return output;
-	}
-
 	/// <summary>A typed line, and lines that its screen changes must hold.</summary>
 	static string Do(Host host, string command, params string[] lines)
 	{
 		return Shows(host.Command(command), lines);
-	}
-
-	/// <summary>Presses and releases an arrow n times.</summary>
-	static void Step(Host host, int direction, int n)
-	{
-		for (int i = 0; i < n; i++)
-		{
-			host.Command("EntityManager.MoveButtonDown " + direction);
-			host.Command("EntityManager.MoveButtonUp");
-			host.Command("wait 1");
-		}
 	}
 
 	static void LastSeen(double secondsAgo)
@@ -70,7 +53,7 @@ public class PlayTests : GameTest
 		Assert.False(host.Find<CoreUI>().rightButton.gameObject.activeSelf);
 		host.Command("EntityManager.MoveButtonUp");
 
-		Step(host, -1, 1);
+		Walk(host, -1);
 		Assert.Equal(8, em.entityPosition);
 		host.Command("wait 3");
 		Vector3 shop = em.activeEntities[8].transform.position + em.activeEntities[8].cameraOffset;
@@ -136,15 +119,15 @@ public class PlayTests : GameTest
 		Do(host, "EntityManager.MainButton", "characterName: Gnoth", "oldLuckyTap: 0", "newLuckyTap: 5");
 		host.Command("GameManager.ExitPostUnlockMode");
 
-		Step(host, 1, 2);
+		Walk(host, 2);
 		Shows(host.Screen(), "unlockCost: 100");
 		Assert.True(core.unlockGoldIcon.gameObject.activeSelf);
-		Step(host, 1, 1);
+		Walk(host, 1);
 		Shows(host.Screen(), "resourceText: 500", "unlockCost: 2,000", "mainButton [disabled]");
 
 		host.Command("EntityManager.MoveButtonDown 1");
 		Do(host, "wait 12", "unlockHeroNumber: 1/4 Heroes Hired");
-		Step(host, -1, 1);
+		Walk(host, -1);
 		Shows(host.Screen(), "entityNameText: Cauldron", "unlockCost: 25");
 		Assert.True(core.unlockEnergyIcon.gameObject.activeSelf);
 		Assert.False(core.unlockGoldIcon.gameObject.activeSelf);
@@ -162,7 +145,7 @@ public class PlayTests : GameTest
 		QuestUI ui = host.Find<QuestUI>();
 		LevelManager lm = host.Find<LevelManager>();
 		HeroEntity gnoth = host.Find<EntityManager>().activeEntities[1].GetHeroEntity();
-		Step(host, 1, 1);
+		Walk(host, 1);
 		Do(host, "EntityManager.EnterQuestMode", "Quest Failed", "collectText: Continue");
 		Do(host, "EntityManager.ResetQuest", "questTitle: Goblin Raid", "rewardStartAmount: 880");
 		Assert.Equal(0, lm.GetGold());
@@ -214,7 +197,7 @@ public class PlayTests : GameTest
 		Do(host, "EntityManager.MoveDirectlyToQuest 1", "QuickQuestUI.mainPanel off", "questPointStartText: Quest In Progress");
 		Assert.Equal(2, em.entityPosition);
 
-		Step(host, -1, 2);
+		Walk(host, -2);
 		string doors = Do(host, "EntityManager.MainButton", "fastTravelPanel on", "zone4 disabled");
 		Assert.DoesNotContain("zone3 disabled", doors);
 		host.Command("EntityManager.MoveDirectlyToDoor 4");
@@ -231,7 +214,7 @@ public class PlayTests : GameTest
 		Save(UnlockKey(EntityID.GoldMine1), 1, "ResourceAmountGoldMine1", 2, "ResourceCountDownGoldMine1", 28600, "Gold", "5000");
 		Host host = Game(EntityID.OrcGladiator);
 		LevelManager lm = host.Find<LevelManager>();
-		Step(host, 1, 3);
+		Walk(host, 3);
 		Do(host, "EntityManager.EnterResourceMode", "resourceAmount: 1,000", "resourceCountDown: 7h 56m",
 			"You must collect all shipments to upgrade.", "upgradeButton disabled");
 		host.Command("EntityManager.LevelUpEntity");

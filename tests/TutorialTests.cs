@@ -215,10 +215,7 @@ public class TutorialTests : GameTest
 		foreach (EntityID id in Enum.GetValues(typeof(EntityID))) PlayerPrefs.SetInt("Spoken" + id, 1);
 		foreach (EntityID id in unlocked) PlayerPrefs.SetInt(UnlockKey(id), 1);
 		PlayerPrefs.SetInt("RateShown", 1);
-		Host host = Host.Start();
-		host.Command("EntityManager.MainButton");
-		host.Command("wait 3");
-		return host;
+		return Continue();
 	}
 
 	/// <summary>Walks right with the arrow until the entity is in front; no tutorial starts on the way.</summary>
@@ -275,16 +272,20 @@ public class TutorialTests : GameTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	/// <summary>A save with Gnoth hired and the main tutorial done up to lastDone, started.</summary>
+	static Host GnothHiredPast(TutorialID lastDone)
+	{
+		for (TutorialID id = TutorialID.Start; id <= lastDone; id++) PlayerPrefs.SetInt("TutorialComplete" + id, 1);
+		PlayerPrefs.SetInt(UnlockKey(EntityID.OrcGladiator), 1);
+		PlayerPrefs.SetInt("Spoken" + EntityID.Gnoth, 1);
+		return Continue();
+	}
+
 	[Fact]
 	public void RestartDuringTheQuestTutorialComesBackAtTheQuestBoard()
 	{
-		for (TutorialID id = TutorialID.Start; id <= TutorialID.LevelsPost; id++) PlayerPrefs.SetInt("TutorialComplete" + id, 1);
 		PlayerPrefs.SetInt("ActiveTutorialID", (int)TutorialID.Quests);
-		PlayerPrefs.SetInt(UnlockKey(EntityID.OrcGladiator), 1);
-		PlayerPrefs.SetInt("Spoken" + EntityID.Gnoth, 1);
-		Host host = Host.Start();
-		host.Command("EntityManager.MainButton");
-		host.Command("wait 3");
+		Host host = GnothHiredPast(TutorialID.LevelsPost);
 		Assert.Equal(2, host.Find<EntityManager>().entityPosition);
 		Read(host, TutorialID.Quests);
 		Pick(host, EntityID.Gnoth);
@@ -296,13 +297,8 @@ public class TutorialTests : GameTest
 	[Fact]
 	public void TutorialRunningAtQuitIsBackAfterTheNextStart()
 	{
-		for (TutorialID id = TutorialID.Start; id <= TutorialID.QuestSuccessPost; id++) PlayerPrefs.SetInt("TutorialComplete" + id, 1);
-		PlayerPrefs.SetInt(UnlockKey(EntityID.OrcGladiator), 1);
-		PlayerPrefs.SetInt("Spoken" + EntityID.Gnoth, 1);
 		PlayerPrefs.SetString("Gold", "100");
-		Host host = Host.Start();
-		host.Command("EntityManager.MainButton");
-		host.Command("wait 3");
+		Host host = GnothHiredPast(TutorialID.QuestSuccessPost);
 		Move(host, 1);
 		Move(host, 1);
 		Speak(host);
