@@ -482,8 +482,6 @@ public class CoreUI : GameClass
 
     void Awake()
     {
-        GameManager.gameManager.levelManager.updateGold += this.UpdateGold;
-        GameManager.gameManager.updateEnergy += this.UpdateEnergy;
         // The prestige text starts hidden. Nothing shown here turns it back on.
         prestigeText.gameObject.SetActive(false);
 

@@ -8,7 +8,7 @@ public class DoorEntity : GameEntity{
 	public int heroNumber;
 
 	/// <summary>
-	/// Logging and the score update run even when the player cannot afford the door.
+	/// Logging and the score update run only when the door is bought.
 	/// </summary>
 	public override void UnlockEntity (){
 
@@ -37,10 +37,10 @@ public class DoorEntity : GameEntity{
 					GetTutorialManager().AssignActiveTutorialObject(TutorialID.Energy);
 				}
 			}
+
+			GetFlurryManager().LogUnlocked(entityName);
+
+			GetGameManager().CalculateScore();
 		}
-
-		GetFlurryManager().LogUnlocked(entityName);
-
-		GetGameManager().CalculateScore();
 	}
 }

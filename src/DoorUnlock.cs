@@ -10,14 +10,6 @@ public class DoorUnlock : GameClass {
 	private bool doorOpen;
 	public Transform door;
 
-	/// <summary>
-	/// Subscribing in both Awake and OnEnable can attach the handler twice on first enable;
-	/// OnDisable removes only one.
-	/// </summary>
-	private void Awake(){
-		GetEntityManager().updateDoor += UpdateDoor;
-	}
-
 	private void OnEnable(){
 		GetEntityManager().updateDoor += UpdateDoor;
 	}

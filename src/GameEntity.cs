@@ -57,11 +57,11 @@ public class GameEntity : GameClass {
 					GetTutorialManager().AssignActiveTutorialObject(TutorialID.Unlock3);
 				}
 			}
+
+			GetFlurryManager().LogUnlocked(entityName);
+
+			GetGameManager().CalculateScore();
 		}
-
-		GetFlurryManager().LogUnlocked(entityName);
-
-		GetGameManager().CalculateScore();
 	}
 
 	public bool IsEntityUnlocked() {

@@ -53,7 +53,7 @@ public class QuestPointEntity : GameEntity {
 					SetTutorialPosition(GetTutorialPosition() + 1);
 				}
 
-				if (!StartQuestsCompleted() && IsQuestTutorialComplete())
+				else if (!StartQuestsCompleted())
 				{
 					SetStartQuestsPosition(GetStartQuestsPosition() + 1);
 				}
@@ -491,7 +491,7 @@ public class QuestPointEntity : GameEntity {
 		float successChance = CalculateSuccessChance (null);
 		// The extra 10 is added only when some skill matches. Random.Range(int, int) excludes its
 		// upper bound, so the roll is 0..99. For example, a chance of 55 becomes 65, and rolls
-		// 0..65 succeed.
+		// 0..64 succeed.
 		if (successChance > 0f)
 		{
 			successChance += 10f;
@@ -505,7 +505,7 @@ public class QuestPointEntity : GameEntity {
 		else
 		{
 			int random = Random.Range(0,100);
-			if (random <= successChance)
+			if (random < successChance)
 			{
 				GetSaveManager().SaveData("QuestSuccess" + questPointNumber, 1);
 			}

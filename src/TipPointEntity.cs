@@ -72,13 +72,13 @@ public class TipPointEntity : GameEntity
 		GetTipList();
 		
 		// The list can shrink or the saved index can be stale, so an out-of-range index is reset
-		// before use.
+		// before use; with no zone open there is no tip.
 		if(GetTipNumber() >= tipList.Count)
 		{
 			SetTipNumber(0);	
 		}
 		
-		return tipList[GetTipNumber()];
+		return tipList.Count > 0 ? tipList[GetTipNumber()] : "";
 	}
 	
 	void AddToTipList(string[] listToAdd, bool addTip)

@@ -94,7 +94,7 @@ public class Wave : GameClass
 
     public void SpawnAttacker(ref Attacker attackerToTrack, Attacker attackerToAdd , Transform positionToSpawn)
     {
-        Transform attackerObj = Instantiate(attackerToAdd.transform);
+        Transform attackerObj = attackerToAdd != null ? Instantiate(attackerToAdd.transform) : null;
 
         if(attackerObj != null)
         {
@@ -110,22 +110,21 @@ public class Wave : GameClass
     }
 
     /// <summary>
-    /// Unlike the other members these do not check for null, so they need SpawnAttackers to have
-    /// run first.
+    /// An empty slot has no icon.
     /// </summary>
     public Sprite GetIcon1()
     {
-        return activeAttacker1.attackerIcon;
+        return activeAttacker1 != null ? activeAttacker1.attackerIcon : null;
     }
     
     public Sprite GetIcon2()
     {
-        return activeAttacker2.attackerIcon;
+        return activeAttacker2 != null ? activeAttacker2.attackerIcon : null;
     }
     
     public Sprite GetIcon3()
     {
-        return activeAttacker3.attackerIcon;
+        return activeAttacker3 != null ? activeAttacker3.attackerIcon : null;
     }
 
     public void Attack1()

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -69,9 +70,13 @@ public class DefenderTests : GameTest
 		dm.StartInvasion();
 		double gold = host.Find<LevelManager>().GetGold();
 		int energy = host.Find<GameManager>().GetEnergy();
+		// Waves of two: the empty third slot spawns nobody and shows no icon.
+		foreach (Battle battle in dm.battles) foreach (Wave wave in battle.waves) wave.attacker3 = null;
 
 		host.Command("DefenderManager.OpenDefence");
 		host.Command("DefenderManager.Defend");
+		Assert.Equal(2, Engine.SceneObjects.Count(go => go.GetComponent<Attacker>() != null));
+		Assert.Null(host.Find<DefenderUI>().attackerIcon3.sprite);
 		host.Command("wait 30");
 
 		Assert.True(dm.InDefendPostMode());

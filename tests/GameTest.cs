@@ -20,6 +20,8 @@ public abstract class GameTest : IDisposable
 		PlayerPrefs.Reload();
 		PlayerPrefs.DeleteAll();
 		Engine.Reset();
+		// The scene's own coroutines draw random waits from the start, so a seed given later is not enough.
+		UnityEngine.Random.InitState(1);
 	}
 
 	public void Dispose()

@@ -34,6 +34,12 @@ public class LevelManagerTests : GameTest
 		host.Command("EntityManager.EnterShopMode");
 		Assert.Contains("CoreUI.goldAmount: 500", host.Command("ShopManager.PurchaseShopItem"));
 		Assert.Equal("500", PlayerPrefs.GetString("Gold"));
+
+		// A disabled CoreUI hears no more of the gold.
+		CoreUI core = host.Find<CoreUI>();
+		core.gameObject.SetActive(false);
+		host.Find<LevelManager>().AddGold(100);
+		Assert.Equal("500", core.goldAmount.text);
 		Assert.Empty(Engine.exceptions);
 	}
 

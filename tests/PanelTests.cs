@@ -312,5 +312,10 @@ public class PanelTests : GameTest
 		tips.SetTipNumber(99);
 		Assert.Equal(tips.zone1[0], tips.GetTip());
 		Assert.Equal(0, tips.GetTipNumber());
+
+		// No zone open: no tip.
+		PlayerPrefs.SetInt(UnlockKey(EntityID.Door1), 0);
+		PlayerPrefs.SetInt(UnlockKey(EntityID.Door4), 0);
+		Assert.Equal("", tips.GetTip());
 	}
 }

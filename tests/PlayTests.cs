@@ -263,14 +263,16 @@ public class PlayTests : GameTest
 	[Fact]
 	public void QuestAtEightyNinePercentAlwaysWinsWithTheTenAddedOnCompletion()
 	{
-		Save(Gnoth + "SkillLVL1", 9, Gnoth + "SkillLVL2", 9, Gnoth + "SkillLVL3", 8);
+		Save(Gnoth + "SkillLVL1", 9, Gnoth + "SkillLVL2", 9, Gnoth + "SkillLVL3", 9);
 		Inn(QuestID.Zone1Quest2, "QuestHero1No1", (int)EntityID.OrcGladiator);
 		Host host = Game(EntityID.OrcGladiator, EntityID.DwarfInventor);
 		QuestPointEntity point = host.Find<EntityManager>().activeEntities[2].GetQuestPointEntity();
 		Quest quest = point.GetActiveQuest();
-		quest.goal1 = quest.goal2 = quest.goal3 = 10;
-		// 30 + 30 + 27 and Brom's 2: without the 10 about one roll in ten would lose.
-		Assert.Equal(89f, point.CalculateSuccessChance());
+		quest.goal1 = quest.goal2 = 10;
+		quest.goal3 = 11;
+		// 30 + 30 + 27.3 and Brom's 2, and 10 on completion: every roll of 0 to 99 is under 99.3.
+		// Without the 10 about one roll in ten would lose.
+		Assert.Equal(89.27f, point.CalculateSuccessChance(), 2);
 		host.Command("seed 1");
 		for (int i = 0; i < 40; i++)
 		{
