@@ -52,7 +52,6 @@ public class QuestPointEntity : GameEntity {
 				{
 					SetTutorialPosition(GetTutorialPosition() + 1);
 				}
-
 				else if (!StartQuestsCompleted())
 				{
 					SetStartQuestsPosition(GetStartQuestsPosition() + 1);
