@@ -41,9 +41,9 @@ public class OnScreenText : GameClass {
 		} else if (textID == 3) {
 			if ( GetTutorialManager().IsTutorialComplete(TutorialID.XPPerTapPost) &&
 				 !GetTutorialManager().IsTutorialComplete(TutorialID.XpPerSecPost)) {
-				// Entity 17 is looked up as the player hero; this throws if that entity is absent
-				// or not a hero.
-				HeroEntity playerHero = GetEntityManager().FindEntityByID(17).GetHeroEntity();
+				// Gnoth is looked up as the player hero; this throws if that entity is absent or
+				// not a hero.
+				HeroEntity playerHero = GetEntityManager().FindEntityByID(EntityID.Gnoth).GetHeroEntity();
 				if (playerHero.GetXP() >= playerHero.GetLevelUpPerSecCost(playerHero.GetPerSecLevel())) {
 					showIt = true;
 				}
@@ -61,12 +61,12 @@ public class OnScreenText : GameClass {
 		} else if (textID == 6) {
 			if ( GetTutorialManager().IsTutorialComplete(TutorialID.Train) &&
 				 !GetTutorialManager().IsTutorialComplete(TutorialID.QuestSuccessPost)) {
-				HeroEntity playerHero = GetEntityManager().FindEntityByID(17).GetHeroEntity();
-				int[] hlist = new int[] {playerHero.GetSkillLevel(1), playerHero.GetSkillLevel(2), playerHero.GetSkillLevel(3)};
+				HeroEntity playerHero = GetEntityManager().FindEntityByID(EntityID.Gnoth).GetHeroEntity();
+				int[] skillLevels = new int[] {playerHero.GetSkillLevel(1), playerHero.GetSkillLevel(2), playerHero.GetSkillLevel(3)};
 				// The hint waits until all three skills have been raised above level 1.
-				if (hlist[0] == 1 ||
-					hlist[1] == 1 ||
-					hlist[2] == 1) {
+				if (skillLevels[0] == 1 ||
+					skillLevels[1] == 1 ||
+					skillLevels[2] == 1) {
 					// She still has skills set to 1
 				} else {
 					showIt = true;
