@@ -188,7 +188,7 @@ public class CoreUI : GameClass
     public void MoveOutPanels()
     {
         playerPanel.SetPanel(new Vector3(-1000f, -680f, 0f));
-        heroPanel.SetPanel((new Vector3(1000f, 530f, 0f)));
+        heroPanel.SetPanel(new Vector3(1000f, 530f, 0f));
     }
 
 
@@ -822,8 +822,6 @@ public class CoreUI : GameClass
     //Determines which panel to show based on the state
     public void UpdatePanel()
     {
-        bool boolState = true;
-
         //Show the instructions when not in any sort of mode and the entity has been spoken with
         if (GetGameManager().IsInAnyMode() == false)
         {
@@ -1110,7 +1108,7 @@ public class CoreUI : GameClass
             }
 
             //Check to see if the game is in battle mode. If so, then show the battle screen. Otherwise, show the unlock panel.
-            if (GetGameManager().IsInBattleMode() == boolState | GetGameManager().IsInBattleModeCoolDown() == boolState)
+            if (GetGameManager().IsInBattleMode() || GetGameManager().IsInBattleModeCoolDown())
             {
                 battleVillainName.text = GetActiveEntity().GetEntityName();
                 battleEnemyIcon.sprite = GetActiveEntity().GetHeroEntity().heroIcon;

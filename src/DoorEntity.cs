@@ -16,7 +16,7 @@ public class DoorEntity : GameEntity{
 			if(costsEnergy){
 				GetGameManager().AddEnergy((int)GetCost() * -1);
 			}else{
-				GetLevelManager().AddGold((double)GetCost() * -1f);
+				GetLevelManager().AddGold(GetCost() * -1f);
 			}
 
 			// Stores the unlock under the EntityID enum name with value 1.

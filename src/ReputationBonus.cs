@@ -22,7 +22,7 @@ public class ReputationBonus : GameClass {
     {
         // Capped at full bar: reputation 50, target 100, maxLength 200 gives 100; reputation 150
         // gives 200.
-        if (((float)GetGameManager().GetReputation() / (float)reputationTarget) >= 1f) { return maxLength; }
-        return ((float)GetGameManager().GetReputation()) / (float)reputationTarget * maxLength;
+        if (((float)GetGameManager().GetReputation() / reputationTarget) >= 1f) { return maxLength; }
+        return ((float)GetGameManager().GetReputation()) / reputationTarget * maxLength;
     }
 }

@@ -185,7 +185,6 @@ public class ShopEntity : GameClass
 
 	public double GetUpgradeCost()
 	{
-		double newCost = GetModifier (GetItemLevel (), upgradeModifier) * cost;
-		return newCost;
+		return GetModifier (GetItemLevel (), upgradeModifier) * cost;
 	}
 }

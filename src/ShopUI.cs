@@ -62,7 +62,7 @@ public class ShopUI : GameClass
 					shopItemDesc2.text = currentShopItem.shopItemDesc;
 				} else if (currentShopItem.shopType == ShopType.Consumable) {
 					shopItemUpgradeLevel.gameObject.SetActive (true);
-					shopItemUpgradeLevel.text = "" + currentShopItem.GetItemQuantity ().ToString("N0");
+					shopItemUpgradeLevel.text = currentShopItem.GetItemQuantity ().ToString("N0");
 					shopItemAmount.gameObject.SetActive (false);
 				} else {
 					shopItemUpgradeLevel.gameObject.SetActive (false);

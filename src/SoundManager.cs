@@ -127,11 +127,8 @@ public class SoundManager: GameClass {
 		// same music is asked for again.
 		if(newMusic != mainAudioSource.clip)
 		{
-			if(newMusic != mainAudioSource.clip)
-			{
-				mainAudioSource.clip = newMusic;
-				mainAudioSource.Play();
-			}
+			mainAudioSource.clip = newMusic;
+			mainAudioSource.Play();
 		}
     }
 

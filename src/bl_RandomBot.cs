@@ -49,8 +49,7 @@ public class bl_RandomBot : MonoBehaviour
         NavMeshHit myNavHit;
         // Area mask 1 allows only area 0; the 50 search radius matches the sphere size.
         NavMesh.SamplePosition(finalPosition, out myNavHit, 50f, 1);
-        Vector3 newDistiny = myNavHit.position;
-        Agent.SetDestination(newDistiny);
+        Agent.SetDestination(myNavHit.position);
 
         if (Anim)
             Anim.SetBool("stand", false);
