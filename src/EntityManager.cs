@@ -48,7 +48,7 @@ public class EntityManager : GameClass {
 	public Material shadowTexture;
 
 
-	public delegate void UpdateWizard(int newAmount);
+	public delegate void UpdateWizard(int entityID);
 	public event UpdateWizard updateWizard;
 
 	public delegate void UpdateDoor();
@@ -366,13 +366,11 @@ public class EntityManager : GameClass {
 
 	
 	public bool IsHeroInAQuest(HeroEntity heroEntityToCheck) {
-		bool check = true;
-
 		for(int a = 0; a < allEntities.Length; a++) {
 			if(allEntities[a].IsQuestPointEntity()) {
 				// Counts a hero as busy on any quest point that is in progress or completed but
 				// not yet reset, whatever slot 1 to 3 holds it.
-				if(allEntities[a].GetQuestPointEntity().IsQuestInProgress() == check || allEntities[a].GetQuestPointEntity().IsQuestCompleted() == check) {
+				if(allEntities[a].GetQuestPointEntity().IsQuestInProgress() || allEntities[a].GetQuestPointEntity().IsQuestCompleted()) {
 				
 					if(allEntities[a].GetQuestPointEntity().GetQuestHero(1) == (int)heroEntityToCheck.entityID) return true;
 					if(allEntities[a].GetQuestPointEntity().GetQuestHero(2) == (int)heroEntityToCheck.entityID) return true;
@@ -452,7 +450,7 @@ public class EntityManager : GameClass {
 		for(int a = 0; a < availableHeroes.Count; a++) {
 			// Copies are spawned at y -500, well away from the play area, where only
 			// questEntitySelectCamera sees them.
-			GameObject newGO = (GameObject) Instantiate(availableHeroes[a].gameObject, new Vector3(widthOffset, -500, 0), Quaternion.identity);
+			GameObject newGO = Instantiate(availableHeroes[a].gameObject, new Vector3(widthOffset, -500, 0), Quaternion.identity);
 			// Removes the game logic from the copy so only the model is left as an icon.
 			Destroy(newGO.GetComponent<GameEntity>());
 			widthOffset += 20;
@@ -574,8 +572,6 @@ public class EntityManager : GameClass {
 	/// s.
 	/// </summary>
 	IEnumerator MoveEntityIEnumerator() {
-		bool check = true;
-
 		canMove = false;
 		yield return new WaitForSeconds(timeToMove / 2);
 		canMove = true;
@@ -599,7 +595,7 @@ public class EntityManager : GameClass {
 		// While the main tutorial runs, holding a direction stops away from the entity each
 		// tutorial step expects, at positions 3, 2 and 1.
 		if(!GetTutorialManager().MainTutorialCompleted()) {
-			if(GetTutorialManager().IsTutorialComplete(TutorialID.QuestSuccessPost) == check && !GetTutorialManager().IsTutorialComplete(TutorialID.Unlock3)) {
+			if(GetTutorialManager().IsTutorialComplete(TutorialID.QuestSuccessPost) && !GetTutorialManager().IsTutorialComplete(TutorialID.Unlock3)) {
 				if(GetEntityManager().entityPosition != 3) {
 					if(movingModifier < 0) moving = false;
 				}
@@ -814,7 +810,7 @@ public class EntityManager : GameClass {
 		for(int a = 0; a < allEntities.Length; a++) {
 			// Offsets add up, so each entity is placed relative to all the entities before it.
 			offset += allEntities[a].mainOffset;
-			GameObject newEntity = (GameObject) Instantiate(allEntities[a].gameObject, allEntities[a].positionOffset + offset, Quaternion.identity);
+			GameObject newEntity = Instantiate(allEntities[a].gameObject, allEntities[a].positionOffset + offset, Quaternion.identity);
 			GameEntity entity = newEntity.GetComponent<GameEntity>();
 			activeEntities.Add(entity);
 			// Unlocks entities flagged to start unlocked, only when they are not unlocked already.

@@ -57,8 +57,7 @@ public class HeroEntity : GameEntity
             int heroPrestige = GetHeroPrestige();
             // Prestige reads as 1 or more, so prestige 1 maps to bonusAmount[0]. IsMaxPrestige
             // keeps this index inside the array.
-            double activeBonus = this.bonusAmount[heroPrestige - 1]; 
-            return activeBonus; 
+            return this.bonusAmount[heroPrestige - 1];
         }
         else
         {
@@ -308,10 +307,10 @@ public class HeroEntity : GameEntity
 
         ShrinkEntity();
 
-        float xpBonusMultipler = 0f;
+        float xpBonusMultiplier = 0f;
         if (GetGameManager().IsXPDoubled())
         {
-            xpBonusMultipler = 0.5f;
+            xpBonusMultiplier = 0.5f;
         }
 
         // Growth per tap level is steeper for higher hero numbers, for example an exponent of 1.35
@@ -319,7 +318,7 @@ public class HeroEntity : GameEntity
         double xpAmount = (20 + (heroNumber * 2)) * GetModifier((GetTapLevel()), 1.35f + (0.03f * heroNumber));        
         // Bonuses add together rather than multiply. With XP doubled and a 0.2 total bonus, the
         // factor is 1 + 0.5 + 0.2 = 1.7.
-        xpAmount *= (1 + xpBonusMultipler + GetLevelManager().GetBonusAsPercentage(BonusType.Xp) + GetLevelManager().GetBonusAsPercentage(BonusType.XPPerTap));
+        xpAmount *= (1 + xpBonusMultiplier + GetLevelManager().GetBonusAsPercentage(BonusType.Xp) + GetLevelManager().GetBonusAsPercentage(BonusType.XPPerTap));
 
         int type = 1;
 
@@ -405,7 +404,6 @@ public class HeroEntity : GameEntity
 
     public void AddXP(double xpAmount)
     {
-        bool isTutorialComplete = true;
         #region Tutorial
         if (GetActiveEntity().entityID == entityID)
         {
@@ -417,7 +415,7 @@ public class HeroEntity : GameEntity
         SetXP(GetXP() + xpAmount);
         if (GetTutorialManager().IsTutorialComplete(TutorialID.XpPerTap))
         {
-            if ((GetTutorialManager().IsTutorialComplete(TutorialID.XpPerSecPost) == isTutorialComplete) && (!GetTutorialManager().IsTutorialComplete(TutorialID.Levels)))
+            if ((GetTutorialManager().IsTutorialComplete(TutorialID.XpPerSecPost)) && (!GetTutorialManager().IsTutorialComplete(TutorialID.Levels)))
             {
                 if (GetXP() >= GetLevelUpCost(GetMainLevel()))
                 {
@@ -503,9 +501,9 @@ public class HeroEntity : GameEntity
 
     public override double GetLevelUpCost(int level)
     {
-        double tempAmount = 200 + (heroNumber * 20);
+        double baseCost = 200 + (heroNumber * 20);
 
-        double cost = tempAmount * GetModifier(GetMainLevel(), 1.45f + (0.027f * heroNumber));
+        double cost = baseCost * GetModifier(GetMainLevel(), 1.45f + (0.027f * heroNumber));
         cost *= 10;
 
         return cost;
@@ -563,9 +561,9 @@ public class HeroEntity : GameEntity
 
     public double GetLevelUpTapCost(int level)
     {        
-        double tempAmount = 150 + (heroNumber * 20);
+        double baseCost = 150 + (heroNumber * 20);
 
-        double cost = tempAmount * GetModifier(GetTapLevel(), 1.45f + (0.027f * heroNumber));
+        double cost = baseCost * GetModifier(GetTapLevel(), 1.45f + (0.027f * heroNumber));
         cost *= 10;
 
         return cost;
@@ -596,9 +594,9 @@ public class HeroEntity : GameEntity
 
     public double GetLevelUpPerSecCost(int level)
     {
-        double tempAmount = 125 + (heroNumber * 20);
+        double baseCost = 125 + (heroNumber * 20);
 
-        double cost = tempAmount * GetModifier(GetPerSecLevel(), 1.45f + (0.027f * heroNumber));
+        double cost = baseCost * GetModifier(GetPerSecLevel(), 1.45f + (0.027f * heroNumber));
         cost *= 10;
 
         return cost;
@@ -640,10 +638,10 @@ public class HeroEntity : GameEntity
 
     public double XpPerSec()
     {
-        float xpBonusMultipler = 0f;
+        float xpBonusMultiplier = 0f;
         if (GetGameManager().IsXPDoubled())
         {
-            xpBonusMultipler = 0.5f;
+            xpBonusMultiplier = 0.5f;
         }
 
         double xpAmount = (15 + (heroNumber * 2)) * GetModifier((GetPerSecLevel()), 1.25f + (0.03f * heroNumber));
@@ -651,7 +649,7 @@ public class HeroEntity : GameEntity
         // same rate.
         xpAmount /= 2;
 
-        xpAmount *= (1 + xpBonusMultipler + GetLevelManager().GetBonusAsPercentage(BonusType.Xp) + GetLevelManager().GetBonusAsPercentage(BonusType.XPPerSec));
+        xpAmount *= (1 + xpBonusMultiplier + GetLevelManager().GetBonusAsPercentage(BonusType.Xp) + GetLevelManager().GetBonusAsPercentage(BonusType.XPPerSec));
 
         return xpAmount;
     }
@@ -688,9 +686,7 @@ public class HeroEntity : GameEntity
 
     public void SpawnTapText(string tapTextAmount, int textType)
     {
-        string newText = "+";
-
-        HUDTextInfo info = new HUDTextInfo(transform, string.Format("{1}{0}", tapTextAmount, newText));
+        HUDTextInfo info = new HUDTextInfo(transform, "+" + tapTextAmount);
 
         // Type 6 is a crystal and shows cyan, type 5 is gold and shows yellow, and any other type
         // is XP and shows green.
@@ -728,11 +724,9 @@ public class HeroEntity : GameEntity
 
     void LateUpdate()
     {
-        bool hasUpgraded = true;
-
         // The upgrade pulse takes priority over the tap bounce. While it runs, tap shrinking is
         // paused.
-        if ((upgradeGrowing == hasUpgraded) || (upgradeShrinking == hasUpgraded))
+        if (upgradeGrowing || upgradeShrinking)
         {
             if (upgradeGrowing)
             {
