@@ -42,7 +42,7 @@ public class QuestPanel : GameClass {
 
 			// The active quest is read before the state checks, and its reward type and amount are
 			// used in every unlocked state.
-			Quest x = questPointEntity.GetActiveQuest();
+			Quest activeQuest = questPointEntity.GetActiveQuest();
 
 			// Completed is checked before in progress, so a quest that is both shows "Return".
 			if (questPointEntity.IsQuestCompleted()) {
@@ -73,28 +73,28 @@ public class QuestPanel : GameClass {
 				skill2.gameObject.SetActive(true);
 				skill3.gameObject.SetActive(true);
 
-				skill1.sprite = GetLevelManager().GetSkillSprites(x.questClass1);
-				skill2.sprite = GetLevelManager().GetSkillSprites(x.questClass2);
-				skill3.sprite = GetLevelManager().GetSkillSprites(x.questClass3);
+				skill1.sprite = GetLevelManager().GetSkillSprites(activeQuest.questClass1);
+				skill2.sprite = GetLevelManager().GetSkillSprites(activeQuest.questClass2);
+				skill3.sprite = GetLevelManager().GetSkillSprites(activeQuest.questClass3);
 
 				percentageChanceText.gameObject.SetActive(false);
 
-				skill1Levels.text = x.goal1.ToString("N0");
-				skill2Levels.text = x.goal2.ToString("N0");
-				skill3Levels.text = x.goal3.ToString("N0");
+				skill1Levels.text = activeQuest.goal1.ToString("N0");
+				skill2Levels.text = activeQuest.goal2.ToString("N0");
+				skill3Levels.text = activeQuest.goal3.ToString("N0");
 
 				zoneText.text = questPointEntity.entityName + " - Not Started";
 				descText.text = string.Empty;
 			}
 	
-			if (x.rewardType == RewardType.Energy) {
+			if (activeQuest.rewardType == RewardType.Energy) {
 				goldIcon.gameObject.SetActive(false);
 				energyIcon.gameObject.SetActive(true);
 			} else {
 				goldIcon.gameObject.SetActive(true);
 				energyIcon.gameObject.SetActive(false);
 			}
-			rewardText.text = x.GetReward();
+			rewardText.text = activeQuest.GetReward();
 
 			// Locked state hides the reward panel and chance text but leaves the skill images as
 			// they were.

@@ -107,7 +107,7 @@ public class QuestPointEntity : GameEntity {
 		StartCoroutine(QuestCountDownIEnumerator());
 	}
 
-	public void SetQuestCoundDown(int countDown)
+	public void SetQuestCountDown(int countDown)
 	{
 		GetSaveManager().SaveData("QuestCountDown" + questPointNumber, countDown);
 	}
@@ -117,9 +117,9 @@ public class QuestPointEntity : GameEntity {
 		return GetSaveManager().GetSaveData("QuestCountDown" + questPointNumber);
 	}
 
-	public void SetTutorialPosition(int countDown)
+	public void SetTutorialPosition(int position)
 	{
-		GetSaveManager().SaveData("QuestTutorial" + questPointNumber, countDown);
+		GetSaveManager().SaveData("QuestTutorial" + questPointNumber, position);
 	}
 
 	public int GetTutorialPosition()
@@ -127,9 +127,9 @@ public class QuestPointEntity : GameEntity {
 		return GetSaveManager().GetSaveData("QuestTutorial" + questPointNumber);
 	}
 
-	public void SetStartQuestsPosition(int countDown)
+	public void SetStartQuestsPosition(int position)
 	{
-		GetSaveManager().SaveData("StartQuest" + questPointNumber, countDown);
+		GetSaveManager().SaveData("StartQuest" + questPointNumber, position);
 	}
 
 	public int GetStartQuestsPosition()
@@ -153,9 +153,9 @@ public class QuestPointEntity : GameEntity {
 		{
 			// Fractional seconds are truncated. The value is clamped at 0 so the tick loop sees
 			// exactly zero and completes the quest.
-			SetQuestCoundDown (GetQuestCountDown() - (int)timeToReduce);
+			SetQuestCountDown (GetQuestCountDown() - (int)timeToReduce);
 			if (GetQuestCountDown () < 0) {
-				SetQuestCoundDown (0);
+				SetQuestCountDown (0);
 			}
 		}
 	}
@@ -164,9 +164,9 @@ public class QuestPointEntity : GameEntity {
 	{
 		if (IsEntityUnlocked())
 		{
-			SetQuestCoundDown (GetQuestCountDown() - (int)timeOffline);
+			SetQuestCountDown (GetQuestCountDown() - (int)timeOffline);
 			if (GetQuestCountDown () < 0) {
-				SetQuestCoundDown (0);
+				SetQuestCountDown (0);
 			}
 		}
 	}
@@ -180,7 +180,7 @@ public class QuestPointEntity : GameEntity {
 		{
 			if (GetQuestCountDown() > 0)
 			{
-				SetQuestCoundDown(GetQuestCountDown()-1);
+				SetQuestCountDown(GetQuestCountDown()-1);
 				// The chat line refreshes every 5 seconds, and only while this point is the active
 				// entity.
 				if (GetQuestCountDown() % 5 == 0 && entityID == GetActiveEntity().entityID)
@@ -301,19 +301,19 @@ public class QuestPointEntity : GameEntity {
 		return false;
 	}
 
-	public int GetIndividualHeroSkillLevel(HeroEntity heroEntityToCheck,HeroClass heroClasToCheck)
+	public int GetIndividualHeroSkillLevel(HeroEntity heroEntityToCheck,HeroClass heroClassToCheck)
 	{
 		if (heroEntityToCheck != null)
 		{
-			if (heroEntityToCheck.class1 == heroClasToCheck)
+			if (heroEntityToCheck.class1 == heroClassToCheck)
 			{
 				return heroEntityToCheck.GetSkillLevel(1);
 			}
-			else if (heroEntityToCheck.class2 == heroClasToCheck)
+			else if (heroEntityToCheck.class2 == heroClassToCheck)
 			{
 				return heroEntityToCheck.GetSkillLevel(2);
 			}
-			else if (heroEntityToCheck.class3 == heroClasToCheck)
+			else if (heroEntityToCheck.class3 == heroClassToCheck)
 			{
 				return heroEntityToCheck.GetSkillLevel(3);
 			}
@@ -335,9 +335,9 @@ public class QuestPointEntity : GameEntity {
 
 	}
 
-	public void SetHeroByNumber(int questNumber, int heroNumber)
+	public void SetHeroByNumber(int slotNumber, int heroID)
 	{
-		GetSaveManager().SaveData("QuestHero" + questPointNumber + "No" +  questNumber, heroNumber);
+		GetSaveManager().SaveData("QuestHero" + questPointNumber + "No" +  slotNumber, heroID);
 	}
 
 	public int GetQuestHero(int heroNoToCheck)

@@ -244,23 +244,23 @@ public class QuestUI : GameClass {
 	/// </summary>
 	public GameObject PlaceQuestHero(HeroEntity heroToPlace, float zPosition) {
 		if(heroToPlace != null) {
-			GameObject sprite = (GameObject)Instantiate(heroToPlace.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
+			GameObject heroCopy = Instantiate(heroToPlace.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
 
 			// The clone's animator runs at a fixed Speed of 0.2.
-			sprite.GetComponent<GameEntity>().activeAnimator.SetFloat("Speed", 0.2f);
+			heroCopy.GetComponent<GameEntity>().activeAnimator.SetFloat("Speed", 0.2f);
 
 			// Assigning parent keeps the world transform, so scale, position and rotation are set
 			// afterwards in local space.
-			sprite.transform.parent = activeHeroes;
-			sprite.transform.localScale = new Vector3(1,1,1);
-			sprite.transform.localPosition = new Vector3(0, 0.2f, zPosition);
-			sprite.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
+			heroCopy.transform.parent = activeHeroes;
+			heroCopy.transform.localScale = new Vector3(1,1,1);
+			heroCopy.transform.localPosition = new Vector3(0, 0.2f, zPosition);
+			heroCopy.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 
 			// Removes the GameEntity component from the copy so it keeps its model and animator
 			// without its entity script.
-			Destroy(sprite.GetComponent<GameEntity>());
+			Destroy(heroCopy.GetComponent<GameEntity>());
 
-			return sprite;
+			return heroCopy;
 		}
 		return null;
 	}
@@ -349,7 +349,7 @@ public class QuestUI : GameClass {
 			if(currentQuestPoint.CanStartQuest()) {
 				if(!GetTutorialManager().IsTutorialComplete(TutorialID.QuestSuccessPost)) {
 					if(currentQuestPoint.CalculateSuccessChance() >= 100) {
-						startButton.interactable = true;;
+						startButton.interactable = true;
 					} else {
 						startButton.interactable = false;
 					}
@@ -555,7 +555,7 @@ public class QuestUI : GameClass {
 						if((int)GetEntityManager().GetSelectedHero().entityID == currentQuestPoint.GetQuestHero(currentQuestPoint.GetHeroNo())) {
 							assignedText.text = "Currently Selected";
 							selectText.text = "<color=#FF0000FF>Deselect</color>";
-							selectButton.interactable = true;;
+							selectButton.interactable = true;
 						}else {
 							if(GetEntityManager().GetSelectedHero().IsHeroOnQuest() == true) {
 								assignedText.text = "Already on Quest";

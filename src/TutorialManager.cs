@@ -194,13 +194,13 @@ public class TutorialManager: GameClass {
                     }
                     else
                     {
-                        QuestPointEntity GnothQuest = GetEntityManager().FindEntityByID(EntityID.Odalf).GetQuestPointEntity();
+                        QuestPointEntity OdalfQuest = GetEntityManager().FindEntityByID(EntityID.Odalf).GetQuestPointEntity();
 
-                        if(GnothQuest.IsQuestCompleted())
+                        if(OdalfQuest.IsQuestCompleted())
                         {
                             txt += "Return to the Quest";
                         }
-                        else if (GnothQuest.IsQuestInProgress())
+                        else if (OdalfQuest.IsQuestInProgress())
                         {
                             txt += "Wait for the Quest to finish";
                         }
