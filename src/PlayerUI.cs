@@ -63,10 +63,10 @@ public class PlayerUI : GameClass
                 attackText.text = "Damage: " + ConvertNumberToNiceNumber(GetLevelManager().GetPlayerDamage(), false);
                 merchantBonusLevel.text = "Lvl " + GetShopManager().merchantBonus.GetItemLevel().ToString("N0");
 
-                ShopEntity meerchant = GetShopManager().merchantBonus;
+                ShopEntity merchant = GetShopManager().merchantBonus;
 
                 // The bonus text uses the merchant item's power with 0 passed to GetItemPower.
-                merchantBonusText.text = GetLevelManager().GetBonusText(meerchant.bonusType, meerchant.GetItemPower(0));
+                merchantBonusText.text = GetLevelManager().GetBonusText(merchant.bonusType, merchant.GetItemPower(0));
 
                 // Both prestigeItems and prestigeButtons need at least as many entries as the
                 // prestige shop items, or indexing throws; a button is clickable only once its

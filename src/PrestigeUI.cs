@@ -77,8 +77,8 @@ public class PrestigeUI : GameClass {
 
 		if (GetActiveEntity().IsPrestigePointEntity()) {
 			if (GetGameManager().IsInPrestigeMode()) {
-				PrestigePointEntity ppe = GetActiveEntity().GetPrestigePointEntity();
-				ShopEntity item = ppe.GetActiveShopItem();
+				PrestigePointEntity prestigePoint = GetActiveEntity().GetPrestigePointEntity();
+				ShopEntity item = prestigePoint.GetActiveShopItem();
 				// An unlocked item cannot be bought again, so the button is disabled and no cost
 				// is shown.
 				if (item.IsUnlocked()) {
