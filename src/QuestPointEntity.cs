@@ -1,6 +1,3 @@
-/// <summary>
-/// Quest point entity.
-/// </summary>
 using UnityEngine;
 
 using System.Collections; 
